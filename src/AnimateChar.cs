@@ -90,8 +90,8 @@ public class AnimateChar : MonoBehaviour
         if (!show) return;
 
         var state = GameContext.Current.Mission.CurrentState.State;
-        // From the spaceship stage onward fuel visuals replace resource visuals.
-        if (state >= GameSate.BuildingSpaceShip)
+        // From the fuel phase onward fuel visuals replace resource visuals.
+        if (state >= ObjectiveStateEnum.FuelObjectiveState)
         {
             if (_fuelPackage.Length > 0)
             {
@@ -167,7 +167,7 @@ public class AnimateChar : MonoBehaviour
         if (work)
         {
             var state = GameContext.Current.Mission.CurrentState.State;
-            if (state >= GameSate.BuildingSpaceShip)
+            if (state >= ObjectiveStateEnum.FuelObjectiveState)
             {
                 if (_fuelCargo != null)
                     _fuelCargo.Play();

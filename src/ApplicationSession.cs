@@ -25,12 +25,12 @@ public class ApplicationSession
         // once per process.
         Object.DontDestroyOnLoad(gameObject);
 
-        applicationModel = Persistence.LoadApplication(encryptSave: false);
+        applicationModel = Persistence.LoadApplication(skipMigration: false);
 
 
-        Analytics = new Analytics(Persistence.LoadAnalytics(encryptSave: false));
+        Analytics = new Analytics(Persistence.LoadAnalytics(skipMigration: false));
         Settings = new GameSettings(Persistence.LoadSettings());
-        User = new User(Persistence.LoadUser(encryptSave: false));
+        User = new User(Persistence.LoadUser(skipMigration: false));
         User.Login();
 
         Object.Instantiate(Resources.Load<GameObject>("Services/FirebaseManager"),gameObject.transform);
@@ -124,7 +124,7 @@ public class ApplicationSession
             return;
         }
 
-        GameInfo gameInfo = new GameInfo(Persistence.LoadHangar(hangarId, encryptSave: false));
+        GameInfo gameInfo = new GameInfo(Persistence.LoadHangar(hangarId, skipMigration: false));
         Instance.ActiveGameContext = new GameContext(gameInfo);
         Instance.ActiveGameContext.SetAsActive();
 

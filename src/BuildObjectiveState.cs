@@ -4,7 +4,7 @@ using Lormero;
 /// The rocket build goal. Its progress is taken from the saved build objective so that it resumes
 /// where it left off.
 /// </summary>
-public class BuildObjectiveState : SubObjectiveState<RocketBuildObjective>
+public class BuildObjectiveState : SubObjectiveState
 {
 	public BuildObjectiveState(GameInfo game, RocketUI UI, MissionBuilder missionBuilder) : base(game, UI, missionBuilder)
 	{

@@ -235,7 +235,7 @@ public class DropItem : MonoBehaviour, IPointerDownHandler {
 
         if (GameContext.Current.Mission.CurrentState.State == ObjectiveStateEnum.FuelObjectiveState) {
             float prize = Random.Range(_fuelTimerBonusSeconds.x, _fuelTimerBonusSeconds.y) * GameContext.Current.GameInfo.AdBoost.Multiplier;
-            GameContext.Current.Mission.CurrentState.UpdateProgress(prize);
+            GameContext.Current.Mission.CurrentState.UpdateProgress((Lormero.Number)prize);
             _prizeNumber.text = "-" + Mathf.RoundToInt(prize) + "s" + multiplierText;
             _timeParticle.Play();
             ApplicationSession.Instance.AudioManager.SoundEffectsManager.TimeCollect();

@@ -32,8 +32,8 @@ public class ElevatorBalance : IWorkAreaBalance
         // previousLevel.
         if (level == 0)
         {
-            baseCost = elevatorBaseValuesCSV.BaseCost;
-            loadCapacity = elevatorBaseValuesCSV.BaseCapacity;
+            baseCost = (Number)elevatorBaseValuesCSV.BaseCost;
+            loadCapacity = (Number)elevatorBaseValuesCSV.BaseCapacity;
         }
         else
         {

@@ -214,7 +214,7 @@ public class ElevatorWorker : Worker
 		
 		var state = GameContext.Current.Mission.CurrentState.State;
 	
-		if (state >= GameSate.BuildingSpaceShip)
+		if (state >= ObjectiveStateEnum.FuelObjectiveState)
 		{
 			// Ceiling shows at least one barrel for any load above zero; for example, 0.3 times 5
 			// gives 2.

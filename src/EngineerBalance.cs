@@ -34,12 +34,12 @@ public class EngineerBalance : IWorkAreaBalance
         // first-floor base and floor 2 gets the multiplier squared.
         if (level == 0)                                         
         {                                                      
-            upgradeCost = baseValuesCSV.BaseCostFirstFloor;     
+            upgradeCost = (Number)baseValuesCSV.BaseCostFirstFloor;     
             for (int i = 0; i < floor; i++)
             {
                 upgradeCost *= baseValuesCSV.MultiplierCostNewFloor;
             }
-            loadCapacity = baseValuesCSV.BaseCapacityFirstFloor;
+            loadCapacity = (Number)baseValuesCSV.BaseCapacityFirstFloor;
             for (int i = 0; i < floor; i++)
             {
                 // Capacity here is scaled through the multiplier applied after the branch, unlike

@@ -46,9 +46,9 @@ public class FeedbackFloor : MonoBehaviour
             if (_emptySign != null)
                 _emptySign.SetActive(false);
 
-            // From the transport stage on, a loaded floor shows fuel barrels instead of resource
+            // From the fuel phase on, a loaded floor shows fuel barrels instead of resource
             // boxes.
-            if (GameContext.Current.Mission.CurrentState.State >= Mission.state.trasnport)
+            if (GameContext.Current.Mission.CurrentState.State >= ObjectiveStateEnum.FuelObjectiveState)
             {
                 if (_fuelBarrels != null)
                 {

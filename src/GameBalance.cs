@@ -40,7 +40,7 @@ public class GameBalance
             previousTimeLimit = baseValuesCSV.BaseTimeGoal * MinutesToSeconds;
             additiveTimeLimit = 0;
 
-            previousScienceGoal = baseValuesCSV.BaseResourcesGoal;
+            previousScienceGoal = (Number)baseValuesCSV.BaseResourcesGoal;
             growthScienceGoal = 1;
         }
         else
@@ -77,7 +77,7 @@ public class GameBalance
         workerCount = Mathf.Max(workerCount - 2, 0);
         
         // Example: 5 workers leave 3 paid, costing 2^3 * 100 = 800.
-        return workerCount <= 0 ? Number.Zero : Mathn.Pow(2, workerCount) * 100;
+        return workerCount <= 0 ? Number.Zero : Mathn.Pow((Number)2, workerCount) * 100;
     }
 
     public double GetTimeRequirement() => timeRequirement;

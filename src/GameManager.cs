@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour
         {
             switch (notification)
             {
-                case NotificationSource.UnlockNotification:
+                case NotificationSource.HangarUnlocked:
                 {
                     hangarNotifications.HangarUnlockedNotification();
                     break;

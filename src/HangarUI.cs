@@ -161,7 +161,7 @@ public class HangarUI : MonoBehaviour
             var balances = BalanceDatabase.Instance.GetAllHangarsBalance();
             // The hangar before this one in the balance list decides whether the unlock hint is
             // revealed or shown as "???".
-            var index = balances.FindIndex(x => x.Hangar == Id);
+            var index = balances.ToList().FindIndex(x => x.Hangar == Id);
             var prevHangar = balances.ElementAtOrDefault(index - 1);
             if (prevHangar != null)
             {

@@ -115,14 +115,14 @@ public class IdleRewardManager
         var currentObjective = gameInfo.CurrentObjective;
 
         // A multiplier of 2 after a finished ad doubles the payout; other paths pass 1.
-        var idleReward = GetMoneyReward() * multiplier / gameInfo.AdBoost.Multiplier;
+        var idleReward = GetMoneyReward() * multiplier / (Number)gameInfo.AdBoost.Multiplier;
 
         gameInfo.MoneyManager.Earn(idleReward);
         Debug.Log($"Idle Reward: {idleReward.ToString()} Idle Time: {IdleTime} Idle/s: {GetMoneyRewardPerSecond(gameInfo)}");
         // Timed objectives advance by idle seconds, the others by money earned.
         if (currentObjective.isTimedObjective)
         {
-            currentObjective.Update(GetTimeReward());
+            currentObjective.Update((Number)GetTimeReward());
         }
         else
         {

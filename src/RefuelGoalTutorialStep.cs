@@ -47,7 +47,7 @@ public class RefuelGoalTutorialStep : TutorialStep
     {
         GameContext.Current.Mission.OnObjectiveCompleted -= OnObjectiveCompleted;
 
-        if (objectiveStateEnum != ObjectiveStateEnum.MoneyObjectiveState)
+        if (objectiveStateEnum != ObjectiveStateEnum.RocketBuildObjectiveState)
         {
             return;
         }

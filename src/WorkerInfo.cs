@@ -9,6 +9,16 @@ using Random = UnityEngine.Random;
 [Serializable]
 public class WorkerInfo
 {
+    /// <summary>
+    /// States of a worker's boost: ready to trigger, running, or in its cooldown.
+    /// </summary>
+    public enum Statuses
+    {
+        Available,
+        Active,
+        OnCooldown
+    }
+
     #region Fields
     [SerializeField] 
     private WorkerModel model;

@@ -1,0 +1,7 @@
+/// <summary>
+/// A control that can be switched between usable and not.
+/// </summary>
+public interface IInteractable
+{
+    bool Interactable { get; set; }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Something with a level that can be raised.
+/// </summary>
+public interface IUpgradable
+{
+    void Upgrade(int levels);
+    int GetCurrentLevel();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Why a notification badge is shown; pending badges are saved as numbers.
+/// </summary>
+public enum NotificationSource
+{
+    HangarUnlocked
+}
