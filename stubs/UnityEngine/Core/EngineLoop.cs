@@ -30,6 +30,10 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static bool inFrame, quitRequested;
 
+        /// <summary>The root objects of the loaded scenes, DontDestroyOnLoad last: what the host shows.</summary>
+        public static IEnumerable<GameObject> Roots() =>
+            SceneManager.scenes.Append(SceneManager.dontDestroyScene).SelectMany(s => s.roots.ToArray()).Select(r => r.gameObject);
+
         /// <summary>True once Quit ran (also after Application.Quit).</summary>
         public static bool HasQuit { get; private set; }
 

@@ -62,10 +62,7 @@ namespace UnityEngine
                 copy.name = original.name + "(Clone)";
                 return (T)copy;
             }
-            var clone = CloneTree(source, map);
-            foreach (var pair in map)
-                if (pair.Key is Component c && !(c is Transform))
-                    FieldRules.CopyFields(c, pair.Value, map);
+            var clone = CopyTree(source, map);
             clone.name = source.name + "(Clone)";
             var t = clone.transform;
             t.Attach(parent, parent != null ? parent.gameObject.sceneData : SceneManagement.SceneManager.activeScene);
@@ -73,6 +70,25 @@ namespace UnityEngine
             else if (parent == null || worldSpace) { t.position = source.transform.position; t.rotation = source.transform.rotation; }
             if (clone.activeInHierarchy) EngineLoop.Activate(clone);
             return (T)map[original];
+        }
+
+        /// <summary>A copy of a template that is a template itself: a prefab nested in another.</summary>
+        internal static GameObject CloneTemplate(GameObject source)
+        {
+            var map = new Dictionary<Object, Object>();
+            var clone = CopyTree(source, map);
+            foreach (var o in map.Values)
+                if (o is GameObject go) go.isTemplate = true;
+            return clone;
+        }
+
+        private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
+        {
+            var clone = CloneTree(source, map);
+            foreach (var pair in map)
+                if (pair.Key is Component c && !(c is Transform))
+                    FieldRules.CopyFields(c, pair.Value, map);
+            return clone;
         }
 
         /// <summary>New objects and components, not yet in a scene and not awake; fields are copied afterwards.</summary>

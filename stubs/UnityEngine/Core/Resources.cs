@@ -16,6 +16,7 @@ namespace UnityEngine
     /// "type" is the full type name ("Outer+Inner" for nested types), or the bare name when no other type has it. A reference field holds "@Path" (that resource:
     /// the prefab's GameObject or its root component of the field's type, or the asset), "a/b" (that object in this
     /// prefab, "." the root: the GameObject, or its component of the field's type) or "#" (a blank new asset).
+    /// A child {"prefab": "@Path", name?, active?} is a copy of that prefab nested here.
     /// A {"type": "RectTransform"} entry gives an object a RectTransform; the objects under it get one too.
     /// </summary>
     public static class Resources
@@ -77,6 +78,14 @@ namespace UnityEngine
         /// <summary>Objects and components first, so that references inside the prefab can be resolved afterwards.</summary>
         private static GameObject Build(JObject node, Transform parent, List<(Object, JObject)> parts, string path)
         {
+            if (node["prefab"] != null)
+            {
+                var nested = Object.CloneTemplate((GameObject)LoadAsset(((string)node["prefab"]).Substring(1), false));
+                nested.name = (string)node["name"] ?? nested.name;
+                nested.activeSelfField = (bool?)node["active"] ?? nested.activeSelfField;
+                nested.transform.Attach(parent, null);
+                return nested;
+            }
             var go = new GameObject((string)node["name"] ?? "", typeof(Transform), (SceneManagement.SceneData)null) { isTemplate = true };
             go.activeSelfField = (bool?)node["active"] ?? true;
             if (parent != null) go.transform.Attach(parent, null);
