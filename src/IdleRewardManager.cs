@@ -45,7 +45,7 @@ public class IdleRewardManager
         var elevatorBalance = balance.GetElevatorBalance(hangar, gameInfo.Elevator.Level);
         var elevatorIncomePerSecond = elevatorBalance?.GetTechPerSecond(gameInfo.Elevator.Workers.Count) ?? Number.Zero;
 
-        var deliverBalance = balance.GetElevatorBalance(hangar, gameInfo.Deliverer.Level);
+        var deliverBalance = balance.GetDelivererBalance(hangar, gameInfo.Deliverer.Level);
         var deliverIncomePerSecond = deliverBalance?.GetTechPerSecond(gameInfo.Deliverer.Workers.Count) ?? Number.Zero;
 
         var floorsIncomePerSecond = Mathn.Sum(gameInfo.Floors,

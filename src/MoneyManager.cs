@@ -23,7 +23,7 @@ public class MoneyManager
 			return false;
 		}
 
-		Current = Mathn.Max(Number.Zero, (Current + value));
+		Current = Mathn.Max(Number.Zero, (Current - value));
 		MoneyChanged?.Invoke(Current);
 		MoneySpent?.Invoke(value);
 
@@ -42,6 +42,6 @@ public class MoneyManager
 
 	public bool CanSpend(Number number)
 	{
-		return true;
+		return Current >= number;
 	}
 }

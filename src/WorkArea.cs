@@ -96,9 +96,6 @@ public abstract class WorkArea<TWorker> : BaseWorkArea
         }
         else
         {
-            // slot is the position in the live list, while RemoveWorker also writes
-            // FloorData.Workers at that same position, which equals the slot index only when the
-            // two orders match.
             previousWorker = RemoveWorker(slot);
             if (!workerInfo.HasValue) return true;
         }
@@ -133,9 +130,9 @@ public abstract class WorkArea<TWorker> : BaseWorkArea
 
         Destroy(workers[workerIndex].gameObject);
 
-        workers.RemoveAt(workerIndex);
+        FloorData.Workers[workers[workerIndex].WorkerIndex] = WorkerInfo.Null;
 
-        FloorData.Workers[workerIndex] = WorkerInfo.Null;
+        workers.RemoveAt(workerIndex);
 
         return removedWorker;
     }

@@ -42,11 +42,20 @@ namespace UnityEngine
         internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         internal static Type ElementType(Type t) => t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
 
-        /// <summary>A new instance by its parameterless constructor (field initializers run), or a blank one when it has none.</summary>
-        internal static object Create(Type t) =>
-            t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true)
-                : RuntimeHelpers.GetUninitializedObject(t);
+        /// <summary>
+        /// A new instance by its parameterless constructor (field initializers run), or a blank one when it has none,
+        /// whose serialized lists, arrays and classes are empty, not null, as the engine's serializer leaves them.
+        /// </summary>
+        internal static object Create(Type t)
+        {
+            if (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return Activator.CreateInstance(t, true);
+            var blank = RuntimeHelpers.GetUninitializedObject(t);
+            foreach (var f in Fields(t))
+                if (f.FieldType.IsArray) f.SetValue(blank, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType.IsClass && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(blank, Create(f.FieldType));
+            return blank;
+        }
 
         /// <summary>Copies the serialized fields deeply; engine objects found in the map are replaced by their copies, others kept.</summary>
         internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)

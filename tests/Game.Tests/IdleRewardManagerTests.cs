@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class IdleRewardManagerTests : IDisposable
+{
+    public IdleRewardManagerTests()
+    {
+        if (ApplicationSession.Instance == null) ApplicationSession.Setup();
+    }
+
+    public void Dispose() => EngineLoop.Reset();
+
+    [Fact]
+    public void TheDelivererRateComesFromTheDelivererTable()
+    {
+        // Floor 2 (6.48/s) and the elevator (2 × 5.45/s) outrun the level-1 deliverer:
+        // 21.6 per load over a 5 s cycle is 4.32/s, a tenth of it while away.
+        var model = new GameInfoModel
+        {
+            Elevator = new Floor(0) { Workers = Workers(2) },
+            Deliver = new Floor(0) { Workers = Workers(1) },
+            Floors = new List<Floor> { new Floor(1) { Workers = Workers(1) } },
+        };
+
+        Assert.Equal(0.432, IdleRewardManager.GetMoneyRewardPerSecond(new GameInfo(model)).ToDouble(), 6);
+    }
+
+    private static List<WorkerInfo> Workers(int count) => Enumerable.Range(0, count).Select(_ => new WorkerInfo()).ToList();
+}

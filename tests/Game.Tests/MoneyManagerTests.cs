@@ -1,0 +1,19 @@
+using Lormero;
+using Xunit;
+
+public class MoneyManagerTests
+{
+    [Fact]
+    public void SpendTakesTheAmountAwayAndRefusesWhatIsNotThere()
+    {
+        var money = new MoneyManager(null, new Number(100));
+
+        Assert.True(money.CanSpend(new Number(100)));
+        Assert.True(money.Spend(new Number(30)));
+        Assert.Equal(70, money.Current.ToDouble(), 6);
+
+        Assert.False(money.CanSpend(new Number(71)));
+        Assert.False(money.Spend(new Number(71)));
+        Assert.Equal(70, money.Current.ToDouble(), 6);
+    }
+}
