@@ -17,10 +17,10 @@ public class ActiveWorkersManagerUI : MonoBehaviour
     {
         get
         {
-            // Slots may be requested before Awake, so they are gathered on first access.
+            // Slots may be requested before Awake, while still inactive, so all are gathered on first access.
             if (workerSlots == null)
             {
-                workerSlots = GetComponentsInChildren<WorkerSlotUI>();
+                workerSlots = GetComponentsInChildren<WorkerSlotUI>(true);
             }
 
             return workerSlots.Select(x => x.transform);

@@ -20,6 +20,14 @@ public static class AnalyticsManager
     private static readonly AnalyticsCrashHandler crashHandler = new AnalyticsCrashHandler();
 
     /// <summary>
+    /// Declared so that both are built at the first use of any member, as the engine's runtime
+    /// does, and not only when a field is first read.
+    /// </summary>
+    static AnalyticsManager()
+    {
+    }
+
+    /// <summary>
     /// Sends a LevelState event
     /// </summary>
     public static void LevelState(ObjectiveStateEnum state, RocketBuildObjectiveStateEnum substate, int level)

@@ -43,6 +43,9 @@ public class ApplicationSession
 
         FacebookManager = Object.Instantiate(Resources.Load<GameObject>("Services/FacebookManager"), gameObject.transform)
             .GetComponent<FacebookManager>();
+
+        // The badges live as long as the pending badge list they keep, across hangar contexts.
+        gameObject.AddComponent<NotificationBadgeManager>();
     }
 
     public static ApplicationSession Instance => instance;
@@ -129,6 +132,20 @@ public class ApplicationSession
         Instance.ActiveGameContext.SetAsActive();
 
         Instance.applicationModel.CurrentHangar = hangarId;
+    }
+
+    /// <summary>
+    /// Builds the active hangar again from its save, as a restart does, so the next mission gets a
+    /// new tower, rocket, workers and UI. No time passed away, so the last game time is stamped.
+    /// </summary>
+    public void ReloadGameContext()
+    {
+        GameInfo gameInfo = ActiveGameContext.GameInfo;
+        gameInfo.UpdateLastGameTime();
+        SaveHangar(gameInfo);
+        ActiveGameContext.SetAsInactive();
+        ActiveGameContext = null;
+        ChangeGameContext(gameInfo.HangarId);
     }
 
     public bool CanTransitionToHangar(HangarIdentification hangarId)

@@ -36,8 +36,8 @@ public class AskForReviewUI : ConfirmationUI, IAlertPlatformAdapter
         this.message.text = message;
         this.positiveButton = positiveButton;
         this.neutralButton = neutralButton;
-        confirmButton.GetComponentInChildren<Text>().text = positiveButton.Text;
-        cancelButton.GetComponentInChildren<Text>().text = neutralButton.Text;
+        confirmButton.GetComponentInChildren<Text>(true).text = positiveButton.Text;
+        cancelButton.GetComponentInChildren<Text>(true).text = neutralButton.Text;
         Open();
     }
 

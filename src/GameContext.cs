@@ -55,7 +55,9 @@ public class GameContext
 
     public void SetAsInactive()
     {
-        // Cleared before teardown so nothing picks up this context while it is being destroyed.
+        // Hidden and cleared before teardown so nothing picks up this context while it is being
+        // destroyed.
+        gameContextGO.SetActive(false);
         Current = null;
         DestroyGameContext();
     }

@@ -16,12 +16,16 @@ public class GameManager : MonoBehaviour
 
         Notifications.CancelAll();
         hangarNotifications = gameObject.AddComponent<HangarNotifications>();
-        // Subscribed before the first mission starts so its completion is caught.
-        GameContext.Current.Mission.GoalAchieved += NextMission;
-        // A save taken at mission end resumes by advancing to the next mission rather than
-        // restarting the finished one.
+        // Subscribed before the first mission starts so its completion is caught; the next mission
+        // runs in a new context, which comes here from the saved mission end.
+        GameContext.Current.Mission.GoalAchieved += ApplicationSession.Instance.ReloadGameContext;
+        // A save taken at mission end shows that mission's end screen and resumes by advancing to
+        // the next mission rather than restarting the finished one.
         if (GameContext.Current.GameInfo.CurrentObjective.state == ObjectiveStateEnum.MissionEndObjectiveState)
+        {
+            new MissionEndObjectiveState(GameContext.Current.GameInfo, GameContext.Current.Mission.RocketUI, GameContext.Current.Mission.MissionBuilder).ShowUI();
             NextMission();
+        }
         else
             StartMission();
 
@@ -121,6 +125,10 @@ public class GameManager : MonoBehaviour
 
             if (!unlocked) continue;
 
+            // Kept pending, so IntializeNotifications badges an unlock made during Awake, before
+            // HangarNotifications listens.
+            ApplicationSession.Instance.SetNotification(NotificationSource.HangarUnlocked);
+
             if (OnHangarUnlocked == null) continue;
 
             OnHangarUnlocked();
@@ -145,6 +153,7 @@ public class GameManager : MonoBehaviour
     void OnApplicationQuit()
     {
         SaveGame();
+        Notifications.ScheduleAll();
     }
 
     void SaveGame()

@@ -203,6 +203,13 @@ public class MissionBuilder : MonoBehaviour
 		}
 		floor.OnLevelUpgrade += x => { OnFloorUpgraded?.Invoke(floor, x); };
 		floor.OnChangeWorker += (prev, curr) => { OnWorkerHired?.Invoke(floor); };
+		// Everything a floor's sink receives is turned straight into money, then the sink is
+		// emptied so the same load is not counted twice. Subscribed once, when the floor is built.
+		floor.WorkBenchSink.OnChange += (amount) =>
+		{
+			GameContext.Current.GameInfo.MoneyManager.Earn(amount);
+			floor.WorkBenchSink.EmptyCurrentLoad();
+		};
 
 		return floor;
 	}
@@ -245,14 +252,6 @@ public class MissionBuilder : MonoBehaviour
 
 	private void SetupFloor(BaseWorkArea floor, int index)
 	{
-		// Everything a floor's sink receives is turned straight into money, then the sink is
-		// emptied so the same load is not counted twice.
-		floor.WorkBenchSink.OnChange += (amount) =>
-		{
-			GameContext.Current.GameInfo.MoneyManager.Earn(amount);
-			floor.WorkBenchSink.EmptyCurrentLoad();
-		};
-
 		// Keeps the saved floor list at least as long as the built tower, so that Floors[index]
 		// exists.
 		if (GameContext.Current.GameInfo.FloorCount < workAreaFloors.Count)

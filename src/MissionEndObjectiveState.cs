@@ -34,13 +34,12 @@ public class MissionEndObjectiveState : TimedObjectiveState
     }
 
     /// <summary>
-    /// The end screen is shown only after completion, using the earned currency and time since the
-    /// objective began, before that currency is reset.
+    /// The end screen is shown by the context that the completion builds for the next mission
+    /// (GameManager.Awake), before that mission moves the game info on.
     /// </summary>
     public override void CompleteProgress()
     {
         base.CompleteProgress();
-        ShowUI();
         ReviewManager.AfterRocketLaunchReview();
     }
 

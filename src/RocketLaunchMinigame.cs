@@ -129,6 +129,9 @@ public class RocketLaunchMinigame : MonoBehaviour
 
 		if (skip)
 		{
+			// Update would otherwise run once more before the destroy takes effect and complete
+			// the state that follows.
+			this.minigameReadyToStart = false;
 			GameContext.Current.Mission.CurrentState.CompleteProgress();
 			this.DestroyAll();
 		}

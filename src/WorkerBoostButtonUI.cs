@@ -49,6 +49,10 @@ public class WorkerBoostButtonUI : MonoBehaviour, IInteractable
 			{
 				Inactive();
 			}
+			else
+			{
+				EvaluateButtonState();
+			}
 		}
 	}
 

@@ -74,6 +74,7 @@ namespace UnityEngine
                 return transform;
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            FieldRules.FillBlanks(c);
             c.go = this;
             components.Add(c);
             if (awake && c is MonoBehaviour mb) EngineLoop.AwakeAndEnable(mb);

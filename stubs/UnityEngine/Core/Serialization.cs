@@ -42,19 +42,23 @@ namespace UnityEngine
         internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         internal static Type ElementType(Type t) => t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
 
-        /// <summary>
-        /// A new instance by its parameterless constructor (field initializers run), or a blank one when it has none,
-        /// whose serialized lists, arrays and classes are empty, not null, as the engine's serializer leaves them.
-        /// </summary>
+        /// <summary>A new instance by its parameterless constructor (field initializers run), or a blank one when it has none.</summary>
         internal static object Create(Type t)
         {
-            if (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                return Activator.CreateInstance(t, true);
-            var blank = RuntimeHelpers.GetUninitializedObject(t);
-            foreach (var f in Fields(t))
-                if (f.FieldType.IsArray) f.SetValue(blank, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                else if (f.FieldType.IsClass && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(blank, Create(f.FieldType));
-            return blank;
+            var created = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : RuntimeHelpers.GetUninitializedObject(t);
+            FillBlanks(created);
+            return created;
+        }
+
+        /// <summary>Serialized lists, arrays and classes left null are made empty: the engine's serializer leaves none null.</summary>
+        internal static void FillBlanks(object o)
+        {
+            foreach (var f in Fields(o.GetType()))
+                if (f.GetValue(o) != null) continue;
+                else if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType.IsClass && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, Create(f.FieldType));
         }
 
         /// <summary>Copies the serialized fields deeply; engine objects found in the map are replaced by their copies, others kept.</summary>
