@@ -70,10 +70,16 @@ public static class Program
     private static GameObject Find(string path) =>
         GameObject.Find(path) ?? throw new ArgumentException($"no active object at {path}");
 
-    /// <summary>Hands the pointer event to every handler on the object, then runs a frame so that it takes effect.</summary>
+    /// <summary>
+    /// Hands the pointer event to every handler on the object, then runs a frame so that it takes effect. An object
+    /// whose colliders are all disabled is not hit, as the engine's raycast does not hit it.
+    /// </summary>
     private static void Send<T>(string path, Action<T> send)
     {
-        foreach (var handler in Find(path).GetComponents<T>()) send(handler);
+        var target = Find(path);
+        var colliders = target.GetComponents<Collider>();
+        if (colliders.Length > 0 && !colliders.Any(c => c.enabled)) throw new ArgumentException($"nothing to hit at {path}");
+        foreach (var handler in target.GetComponents<T>()) send(handler);
         EngineLoop.RunFrame();
     }
 

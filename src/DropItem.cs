@@ -242,8 +242,7 @@ public class DropItem : MonoBehaviour, IPointerDownHandler {
             GameContext.Current.Mission.RocketUI.FuelGoalUI.AnimateBounce();
         } else {
             Lormero.Number prize = _thePrize * Random.Range(_maxPrizeMultiplier.x, _maxPrizeMultiplier.y);
-            prize *= GameContext.Current.GameInfo.AdBoost.Multiplier;
-            _prizeNumber.text = prize.ToNiceString(true) + multiplierText;
+            _prizeNumber.text = (prize * multiplier).ToNiceString(true) + multiplierText;
             GameContext.Current.GameInfo.MoneyManager.Earn(prize);
             _softParticle.Play();
             ApplicationSession.Instance.AudioManager.SoundEffectsManager.ResourceCollect();

@@ -160,6 +160,7 @@ public class ElevatorWorker : Worker
 
 		if (Mathn.ApproximatelyZero(amount))
 		{
+			floorCapacities = new Number[0];
 			return false;
 		}
 		

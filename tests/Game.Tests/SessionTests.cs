@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Jobs 13 to 22 of shared/JOBS.md, played through the host as a user does (job 14's map switch in this process).
+/// </summary>
+public class SessionTests : IDisposable
+{
+    public void Dispose() => Session.Restart(PlayerPrefs.DeleteAll);
+
+    private static string Saved(string folder, string key) =>
+        (string)JObject.Parse(File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json")))[key];
+
+    [Fact]
+    public void TheShopOffersThePacksAndAnUnpaidPurchaseShowsTheError()
+    {
+        var folder = HostRun.NewSaveFolder();
+        // The command table shows from the start that follows the one that skipped the tutorial.
+        HostRun.Play("wait 1; option SkipTutorial", folder);
+        var output = HostRun.Play("click CommandTable/ShopButton; wait 2; show IAPShopUI(Clone); click Offers/Medium; show SimplePopup(Clone)", folder);
+
+        Assert.Contains("Title \"100 Minerals\"", output);
+        Assert.Contains("Title \"2,500 Minerals\"", output);
+        Assert.Contains("[Billing] hard_currency_medium: unpaid, declined", output);
+        Assert.Contains("Title \"Purchase Error\"", output);
+        Assert.Contains("\"CurrentHardCurrency\":20}", Saved(folder, "User"));
+    }
+
+    [Fact]
+    public void LaunchedRocketsUnlockAHangarThatTheMapSwitchesTo()
+    {
+        Session.Restart(PlayerPrefs.DeleteAll);
+        SceneManager.LoadScene("Main", LoadSceneMode.Single);
+        EngineLoop.RunFrame();
+        GameContext.Current.Tutorial.SkipAll();
+        GameContext.Current.Mission.EndMission();
+        GameContext.Current.Mission.EndMission();
+        EngineLoop.Run(1);
+
+        Assert.NotNull(GameObject.Find("CommandTable/UniverseMapButton/NotificationBadge(Clone)"));
+        // What UniverseMap.ChangeHangar does before it closes the map.
+        ApplicationSession.Instance.ChangeGameContext(new HangarIdentification(0, 1));
+        EngineLoop.Run(1);
+
+        Assert.Equal("P0H1", GameContext.Current.GameInfo.HangarId.ToString());
+        Assert.Equal("000/2K", GameObject.Find("TechGoalUI/Text").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void SettingsTurnSoundOffForGoodAndOfferTheFeedbackMail()
+    {
+        var folder = HostRun.NewSaveFolder();
+        var output = HostRun.Play("click Popups/SettingsButton; click SettingsUI/Sound; click SettingsUI/FeedbackButton", folder);
+        var next = HostRun.Play("click Popups/SettingsButton; show SettingsUI/Sound", folder);
+
+        Assert.Contains("[OpenURL] mailto:", output);
+        Assert.Contains("Sound [ValuedToggle]\n  Label \"OFF\"", next);
+    }
+
+    [Fact]
+    public void TheTutorialGoesStepByStepResumesAfterARestartAndCanBeSkipped()
+    {
+        var folder = HostRun.NewSaveFolder();
+        var first = HostRun.Play("show HireDelivererTutorialStep(Clone); click DelivererWorkArea(Clone)/WorkerAvailableIndicator; " +
+            "click UpgradeUI/Workers/Slot0/Available/BuyButton; click UpgradeUI/TopArea/CloseButton/Button; show HireElevatorTutorialStep(Clone)", folder);
+        var next = HostRun.Play("show HireElevatorTutorialStep(Clone); option SkipTutorial; show RocketUI/SoftCurrencyUI", folder);
+
+        Assert.Contains("\nHireDelivererTutorialStep(Clone)\n", first);
+        Assert.Contains("\nHireElevatorTutorialStep(Clone)\n", first);
+        Assert.Contains("\nHireElevatorTutorialStep(Clone)\n", next);
+        Assert.Contains("\nSoftCurrencyUI\n", next);
+        Assert.Contains("\"completed\":true", Saved(folder, "Application"));
+    }
+
+    [Fact]
+    public void AnOldSaveMigratesAndWhatIsPlayedComesBackAfterARestart()
+    {
+        EngineLoop.Reset();
+        SaveArchive.SwitchTo1_4_0();
+        var folder = Application.persistentDataPath;
+        var first = HostRun.Play("click IdleGainUI/CollectButton; click ReleaseNotesUI/CloseButton; down EngineerWorkAreaUI(Clone)/UpgradeButton; " +
+            "up EngineerWorkAreaUI(Clone)/UpgradeButton; click UpgradeUI/Toggles/Max; click BottomArea/UpgradeButton", folder);
+        var next = HostRun.Play("show RocketUI", folder);
+
+        Assert.Contains("Game Save migrated from 1.4.0 to 1.5.0", first);
+        Assert.DoesNotContain("migrated", next);
+        // The floor upgraded to its top level paid a hard-currency bonus.
+        Assert.Contains("Level \"1000\"", next);
+        Assert.Contains("Amount \"582\"", next);
+        Assert.Contains("Amount \"1bu\"", next);
+    }
+
+    [Fact]
+    public void NotificationsAreCancelledAtStartAndScheduledOnQuit()
+    {
+        var output = HostRun.Play("option SkipTutorial; option SkipCurrentObjective; wait 1");
+
+        Assert.InRange(output.IndexOf("[Notifications] all cancelled"), 0, output.IndexOf("[Notifications] in 1.00:00:00: "));
+        Assert.Contains("[Notifications] in 00:00:59: ", output);
+    }
+
+    [Fact]
+    public void EventsReachTheAnalyticsAndAQueuedEventIsSentFromTheSave()
+    {
+        var folder = HostRun.NewSaveFolder();
+        File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"),
+            "{\"Analytics\":\"{\\\"UnsentEvents\\\":[{\\\"eventName\\\":\\\"LevelUp\\\",\\\"BodyKeys\\\":[\\\"level\\\"],\\\"BodyValues\\\":[\\\"7\\\"]}]}\"}");
+        var output = HostRun.Play("wait 3", folder);
+
+        Assert.Contains("[Analytics] LevelState: hangar_id=P0H0", output);
+        Assert.Contains("[Firebase] LevelState: hangar_id=P0H0", output);
+        Assert.Contains("event LevelUp at : level=7", output);
+        Assert.Contains("\"UnsentEvents\":[]", Saved(folder, "Analytics"));
+    }
+
+    [Fact]
+    public void ALaunchFromLevelFourAsksForAReview()
+    {
+        var output = HostRun.Play("option SkipTutorial; option MissionsToSkip 3; option SkipMissions; option SkipCurrentObjective; " +
+            "option SkipCurrentObjective; click LaunchRocket/LaunchButton; wait 40; show AskForReviewUI");
+
+        Assert.Contains("Title \"Enjoying the game?\"", output);
+    }
+
+    [Fact]
+    public void DebugOptionsGiveMoneyHardCurrencyAndLevels()
+    {
+        var output = HostRun.Play("option SkipTutorial; option GetMoneyPower 2; option GetMoney; option HardCurrency 500; option LevelUpEverything 9; show RocketUI");
+
+        // A million, less what the upgrades cost.
+        Assert.Contains("Amount \"999K\"", output);
+        Assert.Contains("Amount \"500\"", output);
+        Assert.Equal(3, output.Split("Level \"10\"").Length - 1);
+    }
+
+    [Fact]
+    public void ReleaseNotesShowOnceAfterAnUpdate()
+    {
+        var folder = HostRun.NewSaveFolder();
+        HostRun.Play("wait 1", folder);
+        var file = Path.Combine(folder, "PlayerPrefs.json");
+        File.WriteAllText(file, File.ReadAllText(file).Replace(@"{\""versionText\"":\""1.5.0", @"{\""versionText\"":\""1.4.0"));
+
+        Assert.Contains("ReleaseNotesUI", HostRun.Play("show Popups", folder));
+        Assert.DoesNotContain("ReleaseNotesUI", HostRun.Play("show Popups", folder));
+    }
+}
