@@ -1,7 +1,6 @@
 /// <summary>
-/// A hangar save, current or legacy, told apart by its id.
+/// A hangar save, current or legacy.
 /// </summary>
 public interface IGameSave
 {
-    string SaveId { get; }
 }

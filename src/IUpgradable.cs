@@ -3,6 +3,4 @@
 /// </summary>
 public interface IUpgradable
 {
-    void Upgrade(int levels);
-    int GetCurrentLevel();
 }
