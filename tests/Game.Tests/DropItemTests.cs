@@ -2,7 +2,6 @@ using Lormero;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class DropItemTests
@@ -10,10 +9,8 @@ public class DropItemTests
     [Fact]
     public void ATappedDropUnderTheIncomeAdBoostPaysThePrizeItShows()
     {
-        // A new game, every slot filled, starting from another scene as the engine does.
-        Session.Restart(PlayerPrefs.DeleteAll);
-        SceneManager.LoadScene("Main", LoadSceneMode.Single);
-        EngineLoop.RunFrame();
+        // A new game, every slot filled.
+        Session.NewGame();
         SROptions.Current.FillWorkers();
         var money = GameContext.Current.GameInfo.MoneyManager;
         GameContext.Current.GameInfo.AdBoost.TriggerAdMultiplier(null);

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ElevatorWorkerTests
@@ -8,10 +7,8 @@ public class ElevatorWorkerTests
     [Fact]
     public void TripsFromAnEmptySourceBringTheFloorsNothing()
     {
-        // A new game, every slot filled, starting from another scene as the engine does.
-        Session.Restart(PlayerPrefs.DeleteAll);
-        SceneManager.LoadScene("Main", LoadSceneMode.Single);
-        EngineLoop.RunFrame();
+        // A new game, every slot filled.
+        Session.NewGame();
         SROptions.Current.FillWorkers();
         var builder = GameContext.Current.Mission.MissionBuilder;
         var elevator = builder.Elevator;

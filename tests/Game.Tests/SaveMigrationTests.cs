@@ -86,4 +86,12 @@ internal static class Session
         ApplicationSession.Setup();
         return ApplicationSession.Instance;
     }
+
+    /// <summary>A new game, built when "Main" loads, as the engine starts it from another scene.</summary>
+    public static void NewGame()
+    {
+        Restart(PlayerPrefs.DeleteAll);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Main", UnityEngine.SceneManagement.LoadSceneMode.Single);
+        EngineLoop.RunFrame();
+    }
 }

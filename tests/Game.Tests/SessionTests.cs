@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -34,9 +33,7 @@ public class SessionTests : IDisposable
     [Fact]
     public void LaunchedRocketsUnlockAHangarThatTheMapSwitchesTo()
     {
-        Session.Restart(PlayerPrefs.DeleteAll);
-        SceneManager.LoadScene("Main", LoadSceneMode.Single);
-        EngineLoop.RunFrame();
+        Session.NewGame();
         GameContext.Current.Tutorial.SkipAll();
         GameContext.Current.Mission.EndMission();
         GameContext.Current.Mission.EndMission();
