@@ -101,27 +101,14 @@ namespace UnityEngine
             if (HasQuit) return;
             HasQuit = true;
             foreach (var b in behaviours.ToArray()) if (!b.destroyed && b.go.activeInHierarchy) Call(b, "OnApplicationQuit");
-            foreach (var root in SceneManager.scenes.Append(SceneManager.dontDestroyScene).SelectMany(s => s.roots).ToArray())
-                DestroyNow(root.gameObject, true);
+            foreach (var root in Roots().ToArray()) DestroyNow(root, true);
             PlayerPrefs.Save();
-        }
-
-        /// <summary>The application goes to the background (true) or comes back (false): OnApplicationPause and OnApplicationFocus.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (var b in behaviours.ToArray())
-            {
-                if (b.destroyed || !b.go.activeInHierarchy) continue;
-                Call(b, "OnApplicationPause", paused);
-                Call(b, "OnApplicationFocus", !paused);
-            }
         }
 
         /// <summary>Drops every object without callbacks and clears scenes, time, input, resources and the PlayerPrefs cache.</summary>
         public static void Reset()
         {
-            foreach (var root in SceneManager.scenes.Append(SceneManager.dontDestroyScene).SelectMany(s => s.roots).ToArray())
-                DestroyNow(root.gameObject, false);
+            foreach (var root in Roots().ToArray()) DestroyNow(root, false);
             behaviours.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
