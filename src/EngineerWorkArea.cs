@@ -35,7 +35,7 @@ public class EngineerWorkArea : WorkArea<EngineerWorker>
                 .GetUpgradeCost();
         }
 
-        return upgradeCost;
+        return upgradeCost * (double)WorkAreaBoost.UpgradeCostMultiplier;
     }
 
     protected override IWorkAreaBalance GetBalance(int level)

@@ -20,7 +20,10 @@ public class GameInfoModel : IGameSave
     #endregion
     #region Fields
     public HangarIdentification HangarId = HangarIdentification.FirstHangar;
-    public bool ClaimedIdleReward;
+    /// <summary>
+    /// A new game has no offline reward to claim, so its first session's end stamps LastGameTime.
+    /// </summary>
+    public bool ClaimedIdleReward = true;
     public MainObjective CurrentObjective = new MainObjective(Number.Zero, isTimedObjective: false, ObjectiveStateEnum.RocketBuildObjectiveState);
     public RocketBuildObjective CurrentRocketBuildObjective = new RocketBuildObjective(Number.Zero, isTimedObjective: false, RocketBuildObjectiveStateEnum.NewFloorObjectiveState);
     public int Level = FirstLevel;

@@ -141,7 +141,7 @@ public static class Notifications
         MainObjective objective = game.CurrentObjective;
         Lormero.Number moneyPerSecond = IdleRewardManager.GetMoneyRewardPerSecond(GameContext.Current.GameInfo);
         Lormero.Number goalValue = BalanceDatabase.Instance.GetGameBalance(game.HangarId, game.RealLevel).GetScienceGoal();
-        Lormero.Number current = objective.state == ObjectiveStateEnum.RocketBuildObjectiveState ? objective.current : Lormero.Number.Zero;
+        Lormero.Number current = objective.state == ObjectiveStateEnum.RocketBuildObjectiveState ? game.CurrentRocketBuildObjective.current : Lormero.Number.Zero;
 
         Lormero.Number missingAmount = goalValue - current;
         double timeToBuild = (missingAmount / moneyPerSecond).ToDouble();

@@ -72,9 +72,9 @@ public static class Persistence
         if (GameInfosCache.TryGetValue(hangarId, out GameInfoModel model)) return model;
 
         Obsolete.GameInfo obsoleteGame = null;
-        // Only the first hangar can inherit a legacy save; finding one forces every version-gated
-        // game migration to run.
-        if (hangarId == HangarIdentification.FirstHangar)
+        // Only the first hangar can inherit a legacy save, until it has a save of its own; finding
+        // one forces every version-gated game migration to run.
+        if (hangarId == HangarIdentification.FirstHangar && !PlayerPrefs.HasKey(hangarId.ToString()))
         {
             obsoleteGame = LoadObsoleteGame();
             if (obsoleteGame != null) LoadedVersion = SemanticVersion.ZeroVersion;

@@ -28,5 +28,15 @@ public class IdleRewardManagerTests : IDisposable
         Assert.Equal(0.432, IdleRewardManager.GetMoneyRewardPerSecond(new GameInfo(model)).ToDouble(), 6);
     }
 
+    [Fact]
+    public void ANewGameSavedAtTheEndOfItsSessionOffersNoOfflineReward()
+    {
+        // A game begun a minute ago, saved as the session ends.
+        var game = new GameInfo(new GameInfoModel { LastGameTime = DateTime.UtcNow.AddMinutes(-1).ToBinary() });
+        ApplicationSession.Instance.SaveHangar(game);
+
+        Assert.False(new IdleRewardManager(DateTime.UtcNow, game).IdleIntervalPassed);
+    }
+
     private static List<WorkerInfo> Workers(int count) => Enumerable.Range(0, count).Select(_ => new WorkerInfo()).ToList();
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -93,12 +95,47 @@ public class SessionTests : IDisposable
     }
 
     [Fact]
+    public void ALegacySaveMigratesAtTheFirstStartOnly()
+    {
+        EngineLoop.Reset();
+        SaveArchive.SwitchTo1_1_0();
+        var folder = Application.persistentDataPath;
+        var first = HostRun.Play("show ScrollContent", folder);
+        var next = HostRun.Play("show ScrollContent", folder);
+        var third = HostRun.Play("show ScrollContent", folder);
+
+        Assert.Contains("Game Save migrated from 1.2.0 to 1.3.0", first);
+        Assert.DoesNotContain("migrated", next + third);
+        Assert.Equal(Regex.Match(first, "ScrollContent\n(  .*\n)*").Value, Regex.Match(third, "ScrollContent\n(  .*\n)*").Value);
+    }
+
+    [Fact]
     public void NotificationsAreCancelledAtStartAndScheduledOnQuit()
     {
         var output = HostRun.Play("option SkipTutorial; option SkipCurrentObjective; wait 1");
 
         Assert.InRange(output.IndexOf("[Notifications] all cancelled"), 0, output.IndexOf("[Notifications] in 1.00:00:00: "));
         Assert.Contains("[Notifications] in 00:00:59: ", output);
+    }
+
+    [Fact]
+    public void TheRocketBuiltNotificationWaitsForWhatIsLeftToBuild()
+    {
+        Session.NewGame();
+        SROptions.Current.FillWorkers();
+        var build = GameContext.Current.GameInfo.CurrentRocketBuildObjective;
+        var waits = new List<double>();
+        Application.LogCallback log = (text, _, _) =>
+        {
+            if (text.StartsWith("Time to build: ")) waits.Add(TimeSpan.Parse(text.Substring(15)).TotalSeconds);
+        };
+        Application.logMessageReceived += log;
+        Notifications.ScheduleRefuelNotification();
+        build.current = build.goal * 0.5;
+        Notifications.ScheduleRefuelNotification();
+        Application.logMessageReceived -= log;
+
+        Assert.Equal(waits[0] / 2, waits[1], 1);
     }
 
     [Fact]
@@ -116,12 +153,16 @@ public class SessionTests : IDisposable
     }
 
     [Fact]
-    public void ALaunchFromLevelFourAsksForAReview()
+    public void ALaunchFromLevelFourAsksForAReviewAndAYesOrNoHoldsTheNextAsk()
     {
-        var output = HostRun.Play("option SkipTutorial; option MissionsToSkip 3; option SkipMissions; option SkipCurrentObjective; " +
-            "option SkipCurrentObjective; click LaunchRocket/LaunchButton; wait 40; show AskForReviewUI");
+        const string launch = "option SkipCurrentObjective; option SkipCurrentObjective; click LaunchRocket/LaunchButton; wait 40; show AskForReviewUI";
+        foreach (var answer in new[] { "ConfirmButton", "CancelButton" })
+        {
+            var output = HostRun.Play("option SkipTutorial; option MissionsToSkip 3; option SkipMissions; " + launch +
+                $"; click AskForReviewUI/{answer}; click EndGameUI/ContinueButton; " + launch);
 
-        Assert.Contains("Title \"Enjoying the game?\"", output);
+            Assert.Equal(2, output.Split("Title \"Enjoying the game?\"").Length);
+        }
     }
 
     [Fact]

@@ -33,6 +33,18 @@ public class WorkAreaTests : IDisposable
         Assert.Same(replacement, floor.Workers[0]);
     }
 
+    [Fact]
+    public void AnUpgradeCostBoostLowersThePriceShownAndPaidForLevels()
+    {
+        // Cleo's boost makes upgrades cost 0.8 of the price while it runs.
+        var area = NewEngineerArea();
+        area.Setup(new Floor(0) { Level = 1, Workers = { new WorkerInfo(BalanceDatabase.Instance.GetWorker("platform_3")) } });
+        var price = area.GetUpgradeCost(1);
+        area.TriggerWorkAreaBoost(DateTime.UtcNow);
+
+        Assert.Equal(0.8 * price.ToDouble(), area.GetUpgradeCost(1).ToDouble(), 6);
+    }
+
     private static WorkerInfo NewWorker() => BalanceDatabase.Instance.GenerateRandomWorker("Platform");
 
     /// <summary>The objects an engineer floor's prefab gives the code: source bench, slot indicator, worker prefab.</summary>
