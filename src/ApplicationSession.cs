@@ -44,7 +44,7 @@ public class ApplicationSession
         FacebookManager = Object.Instantiate(Resources.Load<GameObject>("Services/FacebookManager"), gameObject.transform)
             .GetComponent<FacebookManager>();
 
-        // The badges live as long as the pending badge list they keep, across hangar contexts.
+        // No scene holds the badge manager; here it outlives scene loads, where Instance finds it.
         gameObject.AddComponent<NotificationBadgeManager>();
     }
 

@@ -3,5 +3,4 @@
 /// </summary>
 public interface IInteractable
 {
-    bool Interactable { get; set; }
 }

@@ -26,8 +26,6 @@ public class SemanticVersion
         return new SemanticVersion(versionText);
     }
 
-    public static bool operator <(SemanticVersion v1, SemanticVersion v2) => v1.version < v2.version;
-    public static bool operator >(SemanticVersion v1, SemanticVersion v2) => v1.version > v2.version;
     public static bool operator <=(SemanticVersion v1, SemanticVersion v2) => v1.version <= v2.version;
     public static bool operator >=(SemanticVersion v1, SemanticVersion v2) => v1.version >= v2.version;
     public static bool operator ==(SemanticVersion v1, SemanticVersion v2) => Equals(v1, v2);

@@ -10,13 +10,10 @@ using Random = UnityEngine.Random;
 public class WorkerInfo
 {
     /// <summary>
-    /// States of a worker's boost: ready to trigger, running, or in its cooldown.
+    /// Named only by WorkerBoostButtonUI's unused alias.
     /// </summary>
     public enum Statuses
     {
-        Available,
-        Active,
-        OnCooldown
     }
 
     #region Fields

@@ -1,4 +1,4 @@
-// Stand-in for the engine's ads service: an ad is always ready, and a shown ad is printed and reports Finished.
+// Stand-in for the engine's ads service: an ad is ready once initialized, and a shown ad is printed and reports Finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -36,12 +36,12 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId)
         {
-            return true;
+            return isInitialized;
         }
 
         public static PlacementState GetPlacementState(string placementId)
         {
-            return PlacementState.Ready;
+            return isInitialized ? PlacementState.Ready : PlacementState.NotAvailable;
         }
 
         public static void Show(string placementId, ShowOptions options)

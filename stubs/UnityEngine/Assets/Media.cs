@@ -1,6 +1,4 @@
 // Stand-in for the engine's sound, animation, particles and colliders: they keep what is set on them, play and move nothing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class AudioClip : Object { }
@@ -14,10 +12,9 @@ namespace UnityEngine
         public AudioClip clip { get => m_audioClip; set => m_audioClip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = m_audioClip != null;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
@@ -39,15 +36,13 @@ namespace UnityEngine
         public bool IsName(string name) => stateName == name;
     }
 
-    /// <summary>Keeps its parameters and the state last asked for; it has no clips, so none is playing.</summary>
+    /// <summary>Keeps the state last asked for; it has no clips, so none is playing.</summary>
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private string state;
 
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
-        public void SetTrigger(string name) => bools[name] = true;
+        public void SetBool(string name, bool value) { }
+        public void SetTrigger(string name) { }
         public void CrossFade(string stateName, float normalizedTransitionDuration) => state = stateName;
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) => state = stateName;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
@@ -56,9 +51,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Collider : Component

@@ -71,7 +71,6 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
-        /// <summary>Settable here (not in the engine) so a run can play offline.</summary>
         public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>Quits at the end of the current frame, or now when called between frames (see EngineLoop.Quit).</summary>

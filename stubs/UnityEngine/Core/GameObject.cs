@@ -14,7 +14,6 @@ namespace UnityEngine
         internal SceneData sceneField;
         private string objectName;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, typeof(Transform), SceneManager.activeScene) { }
 
         public GameObject(string name, params Type[] components) : this(name)

@@ -33,8 +33,6 @@ namespace UnityEngine
         }
 
         public Vector3 lossyScale => parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField);
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
@@ -96,8 +94,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentField; set => SetParent(value); }
         public Transform root => parentField == null ? this : parentField.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 

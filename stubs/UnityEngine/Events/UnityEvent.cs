@@ -79,7 +79,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) => Listeners.Add(call);
         protected void Remove(Delegate call) => Listeners.RemoveAll(d => d.Equals(call));
-        public void RemoveAllListeners() => Listeners.Clear();
 
         /// <summary>Runs the saved calls, then returns a snapshot of the code listeners for the caller to run.</summary>
         protected Delegate[] Prepare(params object[] args)
@@ -101,7 +100,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Prepare(arg0)) a(arg0); }
     }
 
@@ -109,7 +107,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Prepare(arg0, arg1)) a(arg0, arg1); }
     }
 }

@@ -3,12 +3,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    /// <summary>Holds the alpha the UI sets on a graphic.</summary>
     public class CanvasRenderer : Component
     {
-        private float alpha = 1;
-        public void SetAlpha(float alpha) => this.alpha = alpha;
-        public float GetAlpha() => alpha;
+        public void SetAlpha(float alpha) { }
     }
 }
 
