@@ -6,7 +6,7 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Jobs 1–12 of shared/JOBS.md played from the host as a user plays them: commands in, the shown screen out.
+/// Jobs 1–12 played from the host as a user plays them: commands in, the shown screen out.
 /// </summary>
 public class PlayTests
 {
@@ -179,11 +179,15 @@ public class PlayTests
     [Fact]
     public void Job12_ATappedDropPaysItsPrize()
     {
-        var screen = HostRun.Play("option SkipTutorial; option FillWorkers; wait 22; show MissionBuilder(Clone)/DropItem(Clone); " + Money +
-            "; down MissionBuilder(Clone)/DropItem(Clone); show MissionBuilder(Clone)/DropItem(Clone)/Prize; " + Money);
+        // Under the income ad boost, so the prize shown with its "(2x)" is the one paid.
+        var screen = HostRun.Play("option FillWorkers; click CommandTable/AdBoostButton; click AdBoostConfirmationUI/WatchButton; wait 22; " +
+            "show MissionBuilder(Clone)/DropItem(Clone); " + Money + "; down MissionBuilder(Clone)/DropItem(Clone); show MissionBuilder(Clone)/DropItem(Clone)/Prize; " +
+            Money, SaveAfterTutorial());
         var amounts = Regex.Matches(screen, "Amount \"([\\d.]+)\"").Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
+        var prize = Regex.Match(Shown(screen, "Prize"), "^([\\d.]+) \\(2x\\)$");
 
         Assert.Contains("  Background", screen);
-        Assert.Equal(amounts[0] + ShownNumber(screen, "Prize"), amounts[1], 0.2);
+        Assert.True(prize.Success, screen);
+        Assert.Equal(amounts[0] + double.Parse(prize.Groups[1].Value, CultureInfo.InvariantCulture), amounts[1], 0.2);
     }
 }

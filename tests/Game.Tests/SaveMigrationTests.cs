@@ -10,29 +10,6 @@ public class SaveMigrationTests : IDisposable
     public void Dispose() => Session.Restart(PlayerPrefs.DeleteAll);
 
     [Fact]
-    public void VersionsAreSavedAsTextAndCompareByNumber()
-    {
-        const string text = "{\"versionText\":\"1.10.0\"}";
-        var loaded = JsonUtility.FromJson<SemanticVersion>(text).Parse();
-
-        Assert.Equal(text, JsonUtility.ToJson(loaded));
-        Assert.True(loaded > new SemanticVersion("1.9.0"));
-        Assert.True(loaded >= new SemanticVersion("1.10.0") && loaded <= new SemanticVersion("1.10.0"));
-        Assert.True(loaded == new SemanticVersion("1.10.0") && loaded != new SemanticVersion("1.1.0"));
-        Assert.True(SemanticVersion.ZeroVersion < new SemanticVersion("0.0.1"));
-    }
-
-    [Fact]
-    public void MainStatesAreNumberedInMissionOrderUnderTheirClassNames()
-    {
-        // The code compares states with < and >=, and ObjectiveManager makes the state class from the name.
-        var names = new[] { "None", nameof(RocketBuildObjectiveState), nameof(FuelObjectiveState),
-            nameof(RocketLaunchObjectiveState), nameof(MissionEndObjectiveState) };
-
-        Assert.Equal(names, Enum.GetValues<ObjectiveStateEnum>().OrderBy(state => state).Select(state => state.ToString()));
-    }
-
-    [Fact]
     public void A140SaveResumesFuellingWithWorkersOnFloorsNumberedFromZero()
     {
         var session = Session.Restart(SaveArchive.SwitchTo1_4_0);

@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 13 to 22 of shared/JOBS.md, played through the host as a user does (job 14's map switch in this process).
+/// Jobs 13 to 22, played through the host as a user does (job 14's map switch in this process).
 /// </summary>
 public class SessionTests : IDisposable
 {
@@ -28,6 +30,20 @@ public class SessionTests : IDisposable
         Assert.Contains("[Billing] hard_currency_medium: unpaid, declined", output);
         Assert.Contains("Title \"Purchase Error\"", output);
         Assert.Contains("\"CurrentHardCurrency\":20}", Saved(folder, "User"));
+    }
+
+    [Fact]
+    public void APaidPurchaseGrantsThePacksMinerals()
+    {
+        Session.NewGame();
+        var minerals = ApplicationSession.Instance.User.HardCurrencyManager;
+        var before = minerals.Current;
+        ApplicationSession.Instance.IAPManager.ShowShop();
+        EngineLoop.RunFrame();
+        CodelessIAPStoreListener.CompleteNextPurchase();
+        GameObject.Find("Offers/Medium").GetComponent<Button>().OnPointerClick(new PointerEventData(null));
+
+        Assert.Equal(before + 550, minerals.Current);
     }
 
     [Fact]
