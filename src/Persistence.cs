@@ -71,16 +71,17 @@ public static class Persistence
         // Cached models are returned without migrating again.
         if (GameInfosCache.TryGetValue(hangarId, out GameInfoModel model)) return model;
 
+        model = LoadJson<GameInfoModel>(hangarId.ToString());
+
         Obsolete.GameInfo obsoleteGame = null;
         // Only the first hangar can inherit a legacy save, until it has a save of its own; finding
         // one forces every version-gated game migration to run.
-        if (hangarId == HangarIdentification.FirstHangar && !PlayerPrefs.HasKey(hangarId.ToString()))
+        if (hangarId == HangarIdentification.FirstHangar && model == null)
         {
             obsoleteGame = LoadObsoleteGame();
             if (obsoleteGame != null) LoadedVersion = SemanticVersion.ZeroVersion;
         }
 
-        model = LoadJson<GameInfoModel>(hangarId.ToString());
         // Left null while a legacy save exists so the 1.2.0 to 1.3.0 step builds the model from
         // it.
         if (obsoleteGame == null && model == null) model = new GameInfoModel() { HangarId = hangarId };

@@ -119,10 +119,11 @@ public class SessionTests : IDisposable
         var first = HostRun.Play("show ScrollContent", folder);
         var next = HostRun.Play("show ScrollContent", folder);
         var third = HostRun.Play("show ScrollContent", folder);
+        const string workAreas = "ScrollContent\n(  .*\n)*";
 
         Assert.Contains("Game Save migrated from 1.2.0 to 1.3.0", first);
         Assert.DoesNotContain("migrated", next + third);
-        Assert.Equal(Regex.Match(first, "ScrollContent\n(  .*\n)*").Value, Regex.Match(third, "ScrollContent\n(  .*\n)*").Value);
+        Assert.Equal(Regex.Match(first, workAreas).Value, Regex.Match(third, workAreas).Value);
     }
 
     [Fact]
