@@ -144,7 +144,7 @@ public static class Notifications
         Lormero.Number current = objective.state == ObjectiveStateEnum.RocketBuildObjectiveState ? game.CurrentRocketBuildObjective.current : Lormero.Number.Zero;
 
         Lormero.Number missingAmount = goalValue - current;
-        double timeToBuild = (missingAmount / moneyPerSecond).ToDouble();
+        double timeToBuild = missingAmount > Lormero.Number.Zero ? (missingAmount / moneyPerSecond).ToDouble() : 0;
         timeToBuild = Mathp.Clamp(timeToBuild, TimeSpan.Zero.TotalSeconds, TimeSpan.FromDays(365).TotalSeconds);            
         TimeSpan timeToNotify = TimeSpan.FromSeconds(timeToBuild);
         UnityEngine.Debug.Log("Time to build: " + timeToNotify);

@@ -139,7 +139,6 @@ public class SessionTests : IDisposable
     public void TheRocketBuiltNotificationWaitsForWhatIsLeftToBuild()
     {
         Session.NewGame();
-        SROptions.Current.FillWorkers();
         var build = GameContext.Current.GameInfo.CurrentRocketBuildObjective;
         var waits = new List<double>();
         Application.LogCallback log = (text, _, _) =>
@@ -147,12 +146,17 @@ public class SessionTests : IDisposable
             if (text.StartsWith("Time to build: ")) waits.Add(TimeSpan.Parse(text.Substring(15)).TotalSeconds);
         };
         Application.logMessageReceived += log;
+        build.current = build.goal;
+        Notifications.ScheduleRefuelNotification();
+        SROptions.Current.FillWorkers();
+        build.current = Lormero.Number.Zero;
         Notifications.ScheduleRefuelNotification();
         build.current = build.goal * 0.5;
         Notifications.ScheduleRefuelNotification();
         Application.logMessageReceived -= log;
 
-        Assert.Equal(waits[0] / 2, waits[1], 1);
+        Assert.Equal(0, waits[0]);
+        Assert.Equal(waits[1] / 2, waits[2], 1);
     }
 
     [Fact]
