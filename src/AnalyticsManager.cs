@@ -56,11 +56,11 @@ public static class AnalyticsManager
     public static void LogException(Exception ex, string comment = null)
     {
         // The stack trace is cut to at most 500 characters; a 1200-character trace sends its first
-        // 500. A null StackTrace (an exception never thrown) fails here before anything is sent.
+        // 500. A null StackTrace (an exception never thrown) is sent empty.
         Dictionary<string, object> parameters = new Dictionary<string, object>
         {
             { $"{nameof(Identity.message)}", ex.Message },
-            { $"{nameof(Identity.stack_trace)}", ex.StackTrace.Substring(0, Mathf.Min(ex.StackTrace.Length, 500)) },
+            { $"{nameof(Identity.stack_trace)}", ex.StackTrace?.Substring(0, Mathf.Min(ex.StackTrace.Length, 500)) ?? string.Empty },
         };
 
         // The comment key is added only when given, so events without one carry no comment entry

@@ -38,11 +38,10 @@ public class GlobalCurrency
     }
 
     /// <summary>
-    /// Always returns the first entry whatever planet is asked for, and throws if the list is
-    /// empty.
+    /// Returns the planet's entry, or zero for a planet that has none.
     /// </summary>
     public Number GetPlanetCurrency(int planet)
     {
-        return hangars.First().Currency;
+        return hangars.Find(e => e.Planet == planet)?.Currency ?? Number.Zero;
     }
 }

@@ -67,12 +67,12 @@ public class IdleRewardManager
         
         var boostEndTime = adBoost.BoostEndTimeUtc;
         var moneyPerSecond = GetMoneyRewardPerSecond(gameInfo);
-        // Seconds of ad boost left after initialTime, never below zero.
-        var idleBoostedTime = Math.Max(0, (boostEndTime - initialTime).TotalSeconds);
+        // Seconds of ad boost left when the idle time began, never below zero.
+        var idleBoostedTime = Math.Max(0, (boostEndTime - gameInfo.LastGameTimeDate).TotalSeconds);
         var idleTime = IdleTime;
 
         var boostedIdleTime = idleTime > idleBoostedTime 
-            ? idleTime - idleBoostedTime 
+            ? idleBoostedTime 
             : idleTime;
         
         var nonBoostedIdleTime = idleTime > idleBoostedTime

@@ -103,7 +103,7 @@ public static class Mathn
             return n;
         }
 
-        int digitNumber = (int)System.Math.Log10(n.DecimalValue) + 1;
+        int digitNumber = (int)System.Math.Log10(System.Math.Abs(n.DecimalValue)) + 1;
         double decimalPoints = System.Math.Pow(10, precision - digitNumber);
 
         return new Number((int)(n.DecimalValue * decimalPoints) / decimalPoints, n.PowerValue);

@@ -165,7 +165,8 @@ namespace Lormero
 
             Number n1Copy, n2Copy;
 
-            if (n1 > n2)
+            // The operand of larger magnitude holds the larger power.
+            if (Mathn.Abs(n1) > Mathn.Abs(n2))
             {
                 n1Copy = n1;
                 n2Copy = n2;
@@ -210,7 +211,8 @@ namespace Lormero
         public static Number operator -(Number n1, Number n2)
         {
             Number n1Copy, n2Copy;
-            bool n1IsBigger = n1 > n2;
+            // Bigger in magnitude, so that n1Copy holds the larger power.
+            bool n1IsBigger = Mathn.Abs(n1) > Mathn.Abs(n2);
             if (n1IsBigger)
             {
                 n1Copy = n1;
@@ -225,7 +227,7 @@ namespace Lormero
             var difference = n1Copy.PowerValue - n2Copy.powerValue;
             if (difference > MaxDigitsPrecision)
             {
-                return n1Copy;
+                return n1IsBigger ? n1Copy : -n1Copy;
             }
 
             var       result = n1Copy.decimalValue;

@@ -119,7 +119,7 @@ public class GameInfo
 
     public override string ToString()
     {
-        return JsonUtility.ToJson(this, true);
+        return JsonUtility.ToJson(model, true);
     }
 
     /// <summary>

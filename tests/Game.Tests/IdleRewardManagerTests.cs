@@ -29,6 +29,23 @@ public class IdleRewardManagerTests : IDisposable
     }
 
     [Fact]
+    public void AnAdBoostStillRunningOnReturnDoublesAllTheTimeAway()
+    {
+        // 100 s away at 0.432/s, the boost ending 30 s after the return.
+        var now = DateTime.UtcNow;
+        var game = new GameInfo(new GameInfoModel
+        {
+            Elevator = new Floor(0) { Workers = Workers(2) },
+            Deliver = new Floor(0) { Workers = Workers(1) },
+            Floors = new List<Floor> { new Floor(1) { Workers = Workers(1) } },
+            LastGameTime = now.AddSeconds(-100).ToBinary(),
+            IncomeAdBoostEndTime = now.AddSeconds(30).ToBinary(),
+        });
+
+        Assert.Equal(86.4, new IdleRewardManager(now, game).GetMoneyReward().ToDouble(), 3);
+    }
+
+    [Fact]
     public void ANewGameSavedAtTheEndOfItsSessionOffersNoOfflineReward()
     {
         // A game begun a minute ago, saved as the session ends.

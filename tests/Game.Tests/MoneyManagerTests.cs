@@ -16,4 +16,14 @@ public class MoneyManagerTests
         Assert.False(money.Spend(new Number(71)));
         Assert.Equal(70, money.Current.ToDouble(), 6);
     }
+
+    [Fact]
+    public void EachPlanetKeepsItsOwnCurrency()
+    {
+        var currency = new GlobalCurrency();
+        currency.SetPlanetCurrency(1, new Number(5));
+
+        Assert.Equal(Number.Zero, currency.GetPlanetCurrency(0));
+        Assert.Equal(new Number(5), currency.GetPlanetCurrency(1));
+    }
 }
