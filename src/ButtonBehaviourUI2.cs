@@ -55,7 +55,7 @@ public class ButtonBehaviourUI2 : Button
         // The overlay blocks clicks on what lies under it while it is shown.
         blockImg.raycastTarget = true;
         blockImg.color = blockedColor;
-        blockButtonObj.SetActive(false);
+        blockButtonObj.SetActive(!interactable);
     }
 
     void OnInteractableChange()

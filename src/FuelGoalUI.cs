@@ -128,7 +128,7 @@ public class FuelGoalUI : GoalUI
         {
             adButtonText.text = TimeFormatter.Format(adBoostLeft);
         }
-        else if (timeLeft <= MinimumAdBoostTime)
+        else if (timeLeft < MinimumAdBoostTime)
         {
             adButtonText.text = TimeFormatter.Format(timeLeft);
         }

@@ -70,6 +70,7 @@ public class HangarObjectiveUI
         // sub-objective's ratio.
         float percentage = currentObjective.Ratio;
         rocketBuildUI.transform.parent.gameObject.SetActive(false);
+        fuelUI.transform.parent.gameObject.SetActive(true);
         fuelUI.UpdateFillBar(percentage);
         fuelUI.UpdatePreviewFillBarToNextSegment(percentage);
 

@@ -130,8 +130,7 @@ public class RocketUI : MonoBehaviour
     {
         UpgradeUI.gameObject.SetActive(true);
         UpgradeUI.Setup(workArea);
-        // A new handler is added on every call and none is removed here, so repeat openings stack
-        // up upgrade handlers.
+        // Setup has dropped the handler of the previous opening, so only this work area upgrades.
         UpgradeUI.OnUpgradeClick += (levels) => Upgrade(workArea, levels);
 
         // Remembers which top buttons were shown so they can be restored when the upgrade panel
@@ -305,6 +304,7 @@ public class RocketUI : MonoBehaviour
     protected void RemoveWorkAreaUI(BaseWorkArea workArea, WorkAreaUI workAreaUI)
     {
         areaUiDictionary.Remove(workArea);
+        workArea.OnLevelUpgrade -= workAreaUI.SetLevel;
         Destroy(workAreaUI.gameObject);
     }
 

@@ -60,6 +60,13 @@ public class SettingsUI : CloseableUI
         releaseNotesButton.onClick.AddListener(ShowReleaseNotes);
     }
 
+    private void OnDisable()
+    {
+        // Closing the panel stops the notification check during its wait, before it unlocks the
+        // toggle, so the toggle is unlocked here.
+        notificationButton.interactable = true;
+    }
+
     public void SetActive(bool active)
     {
         gameObject.SetActive(active);

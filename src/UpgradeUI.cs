@@ -150,8 +150,6 @@ public class UpgradeUI : CloseableUI
 
 		workersPanel.Setup(currentWorkArea);
 
-		// Toggle handlers are not removed in ClearEvents, so they can be added again on each
-		// Setup.
 		upgradeToggle.OnToggleChange += HandleUpgradeToggleChange;
 		GameContext.Current.GameInfo.MoneyManager.MoneyChanged += HandleMoneyChanged;
 		currentWorkArea.OnLevelUpgrade += HandleWorkAreaUpgrade;
@@ -328,9 +326,9 @@ public class UpgradeUI : CloseableUI
 
 	private void UpdateHardCurrencyReward()
 	{
-		// Uses Max, not Min like the preview, so the reward lookup sees at least the next boost
-		// level.
-		var updatedPreviousBoostLevel = Mathf.Max(currentWorkArea.WorkAreaBalance.NextBoostLevel, currentWorkArea.FloorData.Level + CurrentUpgradeAmount);
+		// The reward counts every boost level up to the selected target level, as the upgrade
+		// itself pays it; short of the next boost level it is zero.
+		var updatedPreviousBoostLevel = currentWorkArea.FloorData.Level + CurrentUpgradeAmount;
 
 		SetHardCurrencyAmount(currentWorkArea.GetHardCurrencyRewardAmount(updatedPreviousBoostLevel));
 	}
@@ -343,6 +341,7 @@ public class UpgradeUI : CloseableUI
 			currentWorkArea.OnChangeWorker -= HandleOnWorkerChange;
 		}
 		GameContext.Current.GameInfo.MoneyManager.MoneyChanged -= HandleMoneyChanged;
+		upgradeToggle.OnToggleChange -= HandleUpgradeToggleChange;
 		// Drops every subscriber so the next owner of the popup starts with a clean click handler.
 		OnUpgradeClick = null;
 	}

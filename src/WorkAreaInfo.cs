@@ -37,7 +37,7 @@ public class WorkAreaInfo : MonoBehaviour
 		var balance = workArea.WorkAreaBalance;
 		var hangarId = GameContext.Current.GameInfo.HangarId;
 		var techPerSecond = balance.GetTechPerSecond(workArea.WorkerCount);
-		var transportation = balance.GetTotalCapacity(workArea.WorkerCount);
+		var transportation = balance.GetLoadCapacity();
 		transportationPerSecondText.text = techPerSecond.ToNiceString(true) + "/s";
 		loadPerWorkerText.text = balance.GetLoadCapacity().ToNiceString(true);
 		movementSpeedText.text = balance.RoundTripTime.ToString();
@@ -46,9 +46,7 @@ public class WorkAreaInfo : MonoBehaviour
 		// Balance for the target level is fetched fresh from the database, not from the work area.
 		var updatedBalance = BalanceDatabase.Instance.GetWorkAreaBalance(hangarId, workArea, workArea.Level + nextBalanceIncrease);
 		var updatedTechPerSecond = updatedBalance.GetTechPerSecond(workArea.WorkerCount);
-		var updatedTransportation = updatedBalance.GetTotalCapacity(workArea.WorkerCount);
-		// The "load per worker increase" label receives the total-capacity difference across all
-		// workers.
+		var updatedTransportation = updatedBalance.GetLoadCapacity();
 		totalTransportationPerSecondIncreaseText.text = (updatedTechPerSecond - techPerSecond).ToNiceString(true) + "/s";
 		loadPerWorkerIncreaseText.text = (updatedTransportation - transportation).ToNiceString(true);
 		movementSpeedIncreaseText.text = (updatedBalance.RoundTripTime - balance.RoundTripTime).ToString();

@@ -191,6 +191,7 @@ public class WorkerSlotUI : MonoBehaviour
             // Refunds the price if the worker could not be placed.
             GameContext.Current.GameInfo.MoneyManager.Earn(price);
             Debug.LogError("Failed to change worker");
+            return;
         }
 
         //Play worker hire SFX

@@ -65,6 +65,8 @@ public class PlayTests
 
         Assert.Contains("X1 [ValuedToggle on]", screen);
         Assert.Contains("Cost \"8.8\"", screen);
+        // One level short of the next boost level earns no hard-currency bonus.
+        Assert.Contains("Bonus \"\"", screen);
         Assert.Contains("UpgradeButton [ButtonBehaviourUI off]", screen);
         Assert.Equal(new[] { "lvl 1", "lvl 1", "lvl 2" }, Regex.Matches(screen, "Level \"(lvl \\d+)\"").Select(m => m.Groups[1].Value));
         Assert.Equal("991", Shown(screen, "Amount"));
@@ -76,12 +78,15 @@ public class PlayTests
     {
         var screen = HostRun.Play("option SkipTutorial; option FillWorkers; option GetMoneyPower 1; option GetMoney; " + OpenEngineerPopup +
             "; click UpgradeUI/Toggles/X10; click UpgradeUI/BottomArea/UpgradeButton; show UpgradeUI/Workers/Slot1; " + Money +
-            "; click UpgradeUI/Workers/Slot1/Available/BuyButton; show UpgradeUI/Workers/Slot1; " + Money + "; show EngineerWorkArea(Clone)");
+            "; show UpgradeUI/WorkAreaInfo/LoadUp; click UpgradeUI/Workers/Slot1/Available/BuyButton; show UpgradeUI/Workers/Slot1; " + Money +
+            "; show UpgradeUI/WorkAreaInfo/LoadUp; show EngineerWorkArea(Clone)");
 
         Assert.Equal("200", Shown(screen, "Price"));
         Assert.Contains("  Occupied", screen);
         Assert.Equal(ShownNumber(screen, "Amount") + 200, double.Parse(Regex.Matches(screen, "Amount \"(\\d+)\"")[0].Groups[1].Value));
         Assert.Equal(2, Regex.Matches(screen, "EngineerWorker\\(Clone\\)").Count);
+        // The load a worker gains from the upgrade does not grow with the number of workers.
+        Assert.Single(Regex.Matches(screen, "LoadUp \"([^\"]*)\"").Select(m => m.Groups[1].Value).Distinct());
     }
 
     [Fact]

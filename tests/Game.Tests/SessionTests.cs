@@ -70,10 +70,13 @@ public class SessionTests : IDisposable
     public void SettingsTurnSoundOffForGoodAndOfferTheFeedbackMail()
     {
         var folder = HostRun.NewSaveFolder();
-        var output = HostRun.Play("click Popups/SettingsButton; click SettingsUI/Sound; click SettingsUI/FeedbackButton", folder);
+        // Notifications turned off and on again, then the panel closed during the check and opened again.
+        var output = HostRun.Play("click Popups/SettingsButton; click SettingsUI/Sound; click SettingsUI/FeedbackButton; click SettingsUI/Notifications; " +
+            "click SettingsUI/Notifications; click SettingsUI/CloseButton; click Popups/SettingsButton; show SettingsUI/Notifications", folder);
         var next = HostRun.Play("click Popups/SettingsButton; show SettingsUI/Sound", folder);
 
         Assert.Contains("[OpenURL] mailto:", output);
+        Assert.Contains("Notifications [ValuedToggle on]\n", output);
         Assert.Contains("Sound [ValuedToggle]\n  Label \"OFF\"", next);
     }
 

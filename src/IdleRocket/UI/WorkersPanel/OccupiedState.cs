@@ -73,9 +73,8 @@ namespace IdleRocket.UI.WorkersPanel
         private void OnDisable()
         {
             // Coroutines stop when the object is disabled, so the reference is cleared for the
-            // next start.
+            // next start; the worker is kept for OnEnable to restart the timer.
             cooldownRoutine = null;
-            workerInfo = null;
             SetBoostActive(false);
         }
 
@@ -88,9 +87,14 @@ namespace IdleRocket.UI.WorkersPanel
             workerPortrait.sprite = hangarResources.WorkerSprites.GetByName(workerInfo.WorkerCSV.Id);
             workerName.text = workerInfo.WorkerCSV.WorkerName;
 
-            // Because && binds tighter than ||, a worker on cooldown starts a new routine even
-            // when one is already running.
-            if (cooldownRoutine == null && workerInfo.BoostAvailable || workerInfo.BoostOnCooldown)
+            // A routine already running, such as the one OnEnable restarted for the previous
+            // worker, is stopped and its boost look reset, so one routine drives the timer.
+            if (cooldownRoutine != null)
+            {
+                StopCoroutine(cooldownRoutine);
+                SetBoostActive(false);
+            }
+            if (workerInfo.BoostAvailable || workerInfo.BoostOnCooldown)
             {
                 cooldownRoutine = StartCoroutine(CooldownRoutine());
             }
