@@ -110,6 +110,13 @@ public class ApplicationSession
     {
         GameContext gameContextToChange = Instance.ActiveGameContext;
 
+        // A locked hangar is refused before the old context is saved and made inactive, so the
+        // session keeps its active context.
+        if (!CanTransitionToHangar(hangarId))
+        {
+            return;
+        }
+
         if (gameContextToChange != null)
         {
             if (gameContextToChange.GameInfo.HangarId == hangarId)
@@ -118,13 +125,6 @@ public class ApplicationSession
             }
             SaveHangar(gameContextToChange.GameInfo);
             gameContextToChange.SetAsInactive();
-        }
-
-        // A locked hangar is refused only after the old context was saved and made inactive, so
-        // the session can be left with no active context.
-        if (!CanTransitionToHangar(hangarId))
-        {
-            return;
         }
 
         GameInfo gameInfo = new GameInfo(Persistence.LoadHangar(hangarId, skipMigration: false));

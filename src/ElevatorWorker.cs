@@ -188,7 +188,7 @@ public class ElevatorWorker : Worker
 		// remaining floors.
 		if (currentLoad <= Number.Zero)
 		{
-			currentLoad = floorCapacities.Skip(bench.FloorNumber).Aggregate(Number.Zero,
+			currentLoad = floorCapacities.Skip(bench.FloorNumber + 1).Aggregate(Number.Zero,
 				(current, acc) => current + acc);
 		}
 

@@ -148,12 +148,17 @@ public class MissionBuilder : MonoBehaviour
 	
 	/// <summary>
 	/// Only floors past the current count are built, so calling this again with a larger count
-	/// extends the tower. The top floor is built as an under-construction floor and all others as
+	/// extends the tower; an under-construction top floor from the earlier build is then rebuilt
+	/// as a working floor. The top floor is built as an under-construction floor and all others as
 	/// working floors.
 	/// </summary>
 	private void BuildConstructionTower(int floorCount)
 	{
 		int lastFloor = floorCount - 1;
+		if (workAreaFloors.Count > 0 && workAreaFloors.Count < floorCount && workAreaFloors[workAreaFloors.Count - 1] is UnderConstructionWorkArea)
+		{
+			RemoveFloor(workAreaFloors.Count - 1);
+		}
 		for (var i = workAreaFloors.Count; i < floorCount; i++)
 		{
 			BuildFloor(i < lastFloor);

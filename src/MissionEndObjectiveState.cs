@@ -35,10 +35,12 @@ public class MissionEndObjectiveState : TimedObjectiveState
 
     /// <summary>
     /// The end screen is shown by the context that the completion builds for the next mission
-    /// (GameManager.Awake), before that mission moves the game info on.
+    /// (GameManager.Awake), before that mission moves the game info on. The end-game click is
+    /// unsubscribed so a later click cannot complete this state again.
     /// </summary>
     public override void CompleteProgress()
     {
+        UI.EndGameClick -= CompleteProgress;
         base.CompleteProgress();
         ReviewManager.AfterRocketLaunchReview();
     }

@@ -39,11 +39,12 @@ public class ObjectiveManager
 		}
 	}
 	/// <summary>
-	/// Only the current state's handlers are removed. Handlers added to earlier states by
-	/// SetMissionGoal stay attached.
+	/// The end-game click and the current state's handlers are removed. Handlers added to earlier
+	/// states by SetMissionGoal stay attached.
 	/// </summary>
 	public void OnDestroy()
 	{
+		UI.EndGameClick -= NextGoal;
 		currentObjectiveState.OnUpdateProgress -= UI.UpdateGoal;
 		currentObjectiveState.OnCompleteProgress -= NextGoal;
     }

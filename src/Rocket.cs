@@ -122,11 +122,11 @@ public class Rocket : MonoBehaviour
 		}
 		// Body parts fill floors 1 to height-2; existing parts are kept, so rebuilding only adds
 		// new floors.
-		for (int i = this.rocketParts.Count; i < targetHeight - 1; i++)
+		for (int i = this.rocketParts.Count; i < rocketFinalHeight - 1; i++)
 		{
 			this.rocketParts.Add(this.BuildBodyPart(i, save == null ? null : save.RocketPartGroups[i]));
 		}
-		if (this.rocketParts.Count < targetHeight)
+		if (this.rocketParts.Count < rocketFinalHeight)
 		{
 			// The payload is stored under index rocketFinalHeight but placed one floor spacing
 			// below it, at height-1.
@@ -185,8 +185,9 @@ public class Rocket : MonoBehaviour
 	{
 		float progressDelta = (current / max).ToSingle();
 		// Parts only advance when progress grows by more than 2%, which limits instantiation and
-		// save writes.
-		if (progressDelta - this.previousDelta > 0.02f)
+		// save writes; full progress always advances them, and progress that drops (a reset) is
+		// counted from its new value.
+		if (progressDelta - this.previousDelta > 0.02f || progressDelta >= 1f || progressDelta < this.previousDelta)
 		{
 			foreach (RocketPart rocketPart in this.rocketParts)
 			{
@@ -236,7 +237,7 @@ public class Rocket : MonoBehaviour
 
 	public Bounds CalculateRocketBounds()
 	{
-		Bounds bounds = new Bounds();
+		Bounds bounds = this.rocketParts[0].ActivePart.GetComponentInChildren<Renderer>().bounds;
 		foreach (RocketPart rocketPart in this.rocketParts)
 		{
 			bounds.Encapsulate(rocketPart.ActivePart.GetComponentInChildren<Renderer>().bounds);

@@ -129,8 +129,7 @@ public class RocketLaunchMinigame : MonoBehaviour
 
 		if (skip)
 		{
-			// Update would otherwise run once more before the destroy takes effect and complete
-			// the state that follows.
+			// Update would otherwise run once more before the destroy takes effect.
 			this.minigameReadyToStart = false;
 			GameContext.Current.Mission.CurrentState.CompleteProgress();
 			this.DestroyAll();
@@ -157,11 +156,13 @@ public class RocketLaunchMinigame : MonoBehaviour
 			return;
 		}
 
-		// If the mission has left the launch state by some other path, the minigame is skipped to
-		// completion.
+		// If the mission has left the end state by some other path, the minigame is closed without
+		// completing the state that is now current.
 		if (GameContext.Current.Mission.CurrentState.State != ObjectiveStateEnum.MissionEndObjectiveState)
 		{
-			this.EndGame(true);
+			this.minigameReadyToStart = false;
+			this.DestroyAll();
+			return;
 		}
 
 		this.HandleCollectibleSpawn();

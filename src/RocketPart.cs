@@ -102,9 +102,9 @@ public class RocketPart
 			}
 			else
 			{
-				// Without random choice the target step doubles as the final-variation index, as
-				// when restoring a saved part.
-				finalStepIndex = targetStep;
+				// Without random choice the steps past the construction steps give the
+				// final-variation index, as when restoring a saved part.
+				finalStepIndex = targetStep - this.constructionSteps.Length;
 			}
 
 			// The prefab slot is replaced by its instance, so ActivePart and HideAll refer to the
@@ -112,9 +112,9 @@ public class RocketPart
 			this.finalStepVariations[finalStepIndex] = UnityEngine.Object.Instantiate(this.finalStepVariations[finalStepIndex], this.parent);
 			this.ActivePart = this.finalStepVariations[finalStepIndex];
 
-			// Once complete, CurrentStepIndex holds the chosen variation index, which the save
-			// then records.
-			this.CurrentStepIndex = finalStepIndex;
+			// Once complete, CurrentStepIndex counts the construction steps plus the chosen
+			// variation index, which the save then records.
+			this.CurrentStepIndex = this.constructionSteps.Length + finalStepIndex;
 			this.complete = true;
 		}
 		else

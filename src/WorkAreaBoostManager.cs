@@ -72,8 +72,8 @@ public class WorkAreaBoostManager
 	{
 		var anyTriggered = false;
 		
-		// Workers already boosted are not on cooldown either, so calling this twice adds them
-		// again to the list and to WorkAreaBoost.
+		// A worker's cooldown runs from its trigger, so workers already boosted count as on
+		// cooldown and calling this twice does not add them again.
 		foreach (var worker in workArea.Workers)
 		{
 			if (!worker.WorkerInfo.BoostOnCooldown)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -53,6 +54,9 @@ public class SessionTests : IDisposable
     {
         Session.NewGame();
         GameContext.Current.Tutorial.SkipAll();
+        // A hangar still locked is refused, and the current one stays open.
+        ApplicationSession.Instance.ChangeGameContext(new HangarIdentification(0, 1));
+        Assert.Equal("P0H0", GameContext.Current.GameInfo.HangarId.ToString());
         GameContext.Current.Mission.EndMission();
         GameContext.Current.Mission.EndMission();
         EngineLoop.Run(1);
@@ -108,6 +112,19 @@ public class SessionTests : IDisposable
         Assert.Contains("Level \"1000\"", next);
         Assert.Contains("Amount \"582\"", next);
         Assert.Contains("Amount \"1bu\"", next);
+    }
+
+    [Fact]
+    public void ARocketPartBuiltBeforeARestartIsStillBuiltAfterIt()
+    {
+        var folder = HostRun.NewSaveFolder();
+        // 120 of the first mission's 200 build the engine.
+        var first = HostRun.Play("option SkipTutorial; option GetMoneyPower 0; " + string.Concat(Enumerable.Repeat("option GetMoney; ", 120)) +
+            "show Platform(Clone)", folder);
+        var next = HostRun.Play("show Platform(Clone)", folder);
+
+        Assert.Contains("Motor(Clone)", first);
+        Assert.Contains("Motor(Clone)", next);
     }
 
     [Fact]
