@@ -109,7 +109,12 @@ public class CameraDrag : MonoBehaviour
                 // last finger speed.
                 _deltaPosition = (touch.position - _lastPosition) / Time.deltaTime * _referenceResolutionRate * _camZ;
             }
-            else if (touch.phase == TouchPhase.Ended)
+            else if (touch.phase == TouchPhase.Stationary && _isDragging)
+            {
+                // A finger held still has no speed, so the camera stops under it.
+                _deltaPosition = Vector2.zero;
+            }
+            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
             {
                 _dragBegin = false;
                 _isDragging = false;

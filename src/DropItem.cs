@@ -229,6 +229,9 @@ public class DropItem : MonoBehaviour, IPointerDownHandler {
     /// multiplier; otherwise it is a random share of the load in money.
     /// </summary>
     private void GivePrize() {
+        // Stops the drop's move and its timed hide, which would fight the rising prize text and
+        // later shrink it.
+        StopAllCoroutines();
         _givingPrize = true;
         float multiplier = GameContext.Current.GameInfo.AdBoost.Multiplier;
         string multiplierText = GameContext.Current.GameInfo.AdBoost.IsActive ? $" ({multiplier}x)" : string.Empty;

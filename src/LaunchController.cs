@@ -67,6 +67,8 @@ public class LaunchController : MonoBehaviour {
         if (cameraMovementCoroutine != null) {
             StopCoroutine(cameraMovementCoroutine);
         }
+        // The shake that EnableFollow's DelayCall still waits to start runs on this behaviour too.
+        StopAllCoroutines();
         camShake.StopShake();
 
         ResetCamera();

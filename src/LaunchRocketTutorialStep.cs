@@ -38,12 +38,10 @@ public class LaunchRocketTutorialStep : TutorialStep
 
     private void OnObjectiveCompleted(ObjectiveStateEnum objectiveStateEnum)
     {
-        // Unhooked on the first completion, so a completion other than fuel leaves the step
-        // waiting forever.
-        GameContext.Current.Mission.OnObjectiveCompleted -= OnObjectiveCompleted;
-
+        // Unhooked on the fuel completion only, so the step waits through any other.
         if (objectiveStateEnum == ObjectiveStateEnum.FuelObjectiveState)
         {
+            GameContext.Current.Mission.OnObjectiveCompleted -= OnObjectiveCompleted;
             HandleLaunchRocket();
         }
     }
@@ -78,6 +76,7 @@ public class LaunchRocketTutorialStep : TutorialStep
 
     public override void OnLeave()
     {
+        GameContext.Current.Mission.OnObjectiveCompleted -= OnObjectiveCompleted;
         // Paid whenever the step is left, including through SkipAll.
         ApplicationSession.Instance.User.HardCurrencyManager.Earn(19, HardCurrencyEarnSource.Tutorial);
     }

@@ -45,13 +45,12 @@ public class RefuelGoalTutorialStep : TutorialStep
 
     private void OnObjectiveCompleted(ObjectiveStateEnum objectiveStateEnum)
     {
-        GameContext.Current.Mission.OnObjectiveCompleted -= OnObjectiveCompleted;
-
         if (objectiveStateEnum != ObjectiveStateEnum.RocketBuildObjectiveState)
         {
             return;
         }
         
+        GameContext.Current.Mission.OnObjectiveCompleted -= OnObjectiveCompleted;
         Show();
     }
 
@@ -73,8 +72,8 @@ public class RefuelGoalTutorialStep : TutorialStep
             return false;
         }
 
-        // Bubble 0 is never hidden by this check and stays visible under the later bubbles.
-        if (currentSpeech > 0)
+        // The bubble shown so far is hidden before the next one shows.
+        if (currentSpeech >= 0)
         {
             speechBubbles[currentSpeech].gameObject.SetActive(false);
         }

@@ -54,8 +54,8 @@ public class ResourcesGoalTutorialStep : TutorialStep
             return false;
         }
         
-        // Bubble 0 is never hidden here, matching the refuel step.
-        if (currentSpeech > 0)
+        // The bubble shown so far is hidden before the next one shows, as in the refuel step.
+        if (currentSpeech >= 0)
         {
             speechBubbles[currentSpeech].gameObject.SetActive(false);
         }

@@ -90,6 +90,33 @@ public class SessionTests : IDisposable
         Assert.Contains("\nHireElevatorTutorialStep(Clone)\n", next);
         Assert.Contains("\nSoftCurrencyUI\n", next);
         Assert.Contains("\"completed\":true", Saved(folder, "Application"));
+
+        // In this process: the launch step, started while the rocket is still built (a restart after the fuel goal
+        // went by), shows at the next fuel goal.
+        Session.NewGame();
+        var tutorial = GameContext.Current.Tutorial;
+        while (tutorial.currentStep < 7) tutorial.Advance();
+        SROptions.Current.SkipCurrentObjective();
+        SROptions.Current.SkipCurrentObjective();
+        Assert.NotNull(GameObject.Find("LaunchRocketTutorialStep(Clone)"));
+
+        // Paged, the refuel dialogue hides the bubble it leaves; skipped then, the launch step hears no more objectives
+        // (at the fuel goal's completion its handler started the button search on the destroyed step).
+        Session.NewGame();
+        tutorial = GameContext.Current.Tutorial;
+        while (tutorial.currentStep < 6) tutorial.Advance();
+        SROptions.Current.SkipCurrentObjective();
+        EngineLoop.Run(3);
+        GameObject.Find("RefuelGoalTutorialStep(Clone)/NextDialog").GetComponent<Button>().OnPointerClick(new PointerEventData(null));
+        Assert.Null(GameObject.Find("RefuelGoalTutorialStep(Clone)/SpeechBubble1"));
+        tutorial.SkipAll();
+        EngineLoop.RunFrame();
+        var errors = 0;
+        Application.LogCallback log = (_, _, type) => errors += type == LogType.Error ? 1 : 0;
+        Application.logMessageReceived += log;
+        SROptions.Current.SkipCurrentObjective();
+        Application.logMessageReceived -= log;
+        Assert.Equal(0, errors);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
-// Stand-in for the engine's Input: no device; the host presses keys and releases the mouse button for one frame.
+// Stand-in for the engine's Input: no device; the host presses keys and releases the mouse button for one frame, a
+// test puts touches on the screen.
 using System;
 using System.Collections.Generic;
 
@@ -18,11 +19,15 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         private static readonly HashSet<int> buttonsUp = new HashSet<int>();
+        private static Touch[] touches = new Touch[0];
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
-        public static int touchCount => 0;
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+        public static int touchCount => touches.Length;
+        public static Touch GetTouch(int index) => index >= 0 && index < touches.Length ? touches[index] : throw new ArgumentException("Index out of bounds.");
+
+        /// <summary>Not engine API: the touches on the screen from now on, frame after frame, until set again.</summary>
+        public static void SetTouches(params Touch[] now) => touches = now;
 
         /// <summary>Not engine API: GetKeyDown(key) is true from now to the end of the next frame.</summary>
         public static void PressKey(KeyCode key) => keysDown.Add(key);
