@@ -38,10 +38,10 @@ public class GlobalCurrency
     }
 
     /// <summary>
-    /// Returns the planet's entry, or zero for a planet that has none.
+    /// Returns the planet's entry, and throws if the planet has none.
     /// </summary>
     public Number GetPlanetCurrency(int planet)
     {
-        return hangars.Find(e => e.Planet == planet)?.Currency ?? Number.Zero;
+        return hangars.First(e => e.Planet == planet).Currency;
     }
 }
