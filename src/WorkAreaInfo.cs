@@ -39,7 +39,7 @@ public class WorkAreaInfo : MonoBehaviour
 		var techPerSecond = balance.GetTechPerSecond(workArea.WorkerCount);
 		var transportation = balance.GetLoadCapacity();
 		transportationPerSecondText.text = techPerSecond.ToNiceString(true) + "/s";
-		loadPerWorkerText.text = balance.GetLoadCapacity().ToNiceString(true);
+		loadPerWorkerText.text = transportation.ToNiceString(true);
 		movementSpeedText.text = balance.RoundTripTime.ToString();
 		loadingSpeedText.text = balance.LoadTime.ToString();
 
