@@ -182,8 +182,8 @@ public class BalanceDatabase
 	/// </summary>
 	public WorkerInfo GenerateRandomWorker(string workstation)
 	{
-		var values   = workerBoostCSV.Where(x => x.Workstation == workstation).ToList();
-		var workerCSV = values.Random();
+		var candidates = workerBoostCSV.Where(x => x.Workstation == workstation).ToList();
+		var workerCSV = candidates.Random();
 		var worker   = new WorkerInfo(workerCSV);
 
 		return worker;
@@ -198,7 +198,7 @@ public class BalanceDatabase
 
 		// The first miss builds and caches every level 0..1000 for this site, so later calls are
 		// lookups.
-		if (delivererBalanceCache.TryGetValue(hangar, workerLevel, out var values))  return values;
+		if (delivererBalanceCache.TryGetValue(hangar, workerLevel, out var cachedBalance))  return cachedBalance;
 
 		var currentLevelValues      = (DelivererBalance)null;
 		var hangarText              = hangar.ToString();
@@ -225,22 +225,22 @@ public class BalanceDatabase
 		
 		// Setup goes over every cached value, including other sites, so they are all refreshed
 		// each time a site is built.
-		var values2             = delivererBalanceCache.GetValues();
-		var maxWorkers          = values2.Max(x => x.WorkerCount);
+		var allBalances         = delivererBalanceCache.GetValues();
+		var maxWorkers          = allBalances.Max(x => x.WorkerCount);
 		// The level where each new worker count first appears, in cache order; this relies on
 		// GetValues keeping insertion order.
-		var maxWorkersPerLevel  = values2
+		var workerCountIncreaseLevels = allBalances
 			.DistinctBy(x => x.WorkerCount)
 			.Select(x => x.WorkerLevel)
 			.ToArray();
 
-		foreach (var value in values2)
+		foreach (var value in allBalances)
 		{
-			value.Setup(maxWorkers, maxWorkersPerLevel);
+			value.Setup(maxWorkers, workerCountIncreaseLevels);
 		}
 
-		if (delivererBalanceCache.TryGetValue(hangar, workerLevel, out var values3))
-			return values3;
+		if (delivererBalanceCache.TryGetValue(hangar, workerLevel, out var balance))
+			return balance;
 		
 		return null;
 	}
@@ -252,7 +252,7 @@ public class BalanceDatabase
 	{
 		workerLevel                 = Mathf.Min(workerLevel, 1000);
 		
-		if (elevatorBalanceCache.TryGetValue(hangar, workerLevel, out var values))  return values;
+		if (elevatorBalanceCache.TryGetValue(hangar, workerLevel, out var cachedBalance))  return cachedBalance;
 
 		var currentLevelValues      = (ElevatorBalance)null;
 		var hangarText              = hangar.ToString();
@@ -273,8 +273,8 @@ public class BalanceDatabase
 			}
 		}
 		
-		if (elevatorBalanceCache.TryGetValue(hangar, workerLevel, out var values2))
-			return values2;
+		if (elevatorBalanceCache.TryGetValue(hangar, workerLevel, out var balance))
+			return balance;
 
 		return null;
 	}
@@ -286,7 +286,7 @@ public class BalanceDatabase
 	{
 		workerLevel                 = Mathf.Min(workerLevel, 1000);
 
-		if (engineerBalanceCache.TryGetValue(hangar, floor, workerLevel, out var values))  return values;
+		if (engineerBalanceCache.TryGetValue(hangar, floor, workerLevel, out var cachedBalance))  return cachedBalance;
 
 		var currentLevelValues      = (EngineerBalance)null;
 		var hangarText              = hangar.ToString();
@@ -307,20 +307,20 @@ public class BalanceDatabase
 			}
 		}
 		
-		var values2             = engineerBalanceCache.GetValues();
-		var maxWorkers          = values2.Max(x => x.WorkerCount);
-		var maxWorkersPerLevel  = values2
+		var allBalances         = engineerBalanceCache.GetValues();
+		var maxWorkers          = allBalances.Max(x => x.WorkerCount);
+		var workerCountIncreaseLevels = allBalances
 			.DistinctBy(x => x.WorkerCount)
 			.Select(x => x.WorkerLevel)
 			.ToArray();
 
-		foreach (var value in values2)
+		foreach (var value in allBalances)
 		{
-			value.Setup(maxWorkers, maxWorkersPerLevel);
+			value.Setup(maxWorkers, workerCountIncreaseLevels);
 		}
 		
-		if (engineerBalanceCache.TryGetValue(hangar, floor, workerLevel, out var values3))
-			return values3;
+		if (engineerBalanceCache.TryGetValue(hangar, floor, workerLevel, out var balance))
+			return balance;
 		
 		return null;
 	}
