@@ -194,7 +194,7 @@ public class BalanceDatabase
 	/// </summary>
 	public DelivererBalance GetDelivererBalance(HangarIdentification hangar, int workerLevel)
 	{
-		workerLevel                 = Mathf.Min(workerLevel, 1000);
+		workerLevel                 = Mathf.Min(workerLevel, DelivererBalance.MaxLevel);
 
 		// The first miss builds and caches every level 0..1000 for this site, so later calls are
 		// lookups.
@@ -250,7 +250,7 @@ public class BalanceDatabase
 	/// </summary>
 	public ElevatorBalance GetElevatorBalance(HangarIdentification hangar, int workerLevel)
 	{
-		workerLevel                 = Mathf.Min(workerLevel, 1000);
+		workerLevel                 = Mathf.Min(workerLevel, ElevatorBalance.MaxLevel);
 		
 		if (elevatorBalanceCache.TryGetValue(hangar, workerLevel, out var cachedBalance))  return cachedBalance;
 
@@ -284,7 +284,7 @@ public class BalanceDatabase
 	/// </summary>
 	public EngineerBalance GetEngineerBalance(HangarIdentification hangar, int floor, int workerLevel)
 	{
-		workerLevel                 = Mathf.Min(workerLevel, 1000);
+		workerLevel                 = Mathf.Min(workerLevel, EngineerBalance.MaxLevel);
 
 		if (engineerBalanceCache.TryGetValue(hangar, floor, workerLevel, out var cachedBalance))  return cachedBalance;
 

@@ -21,7 +21,7 @@ public class DelivererWorkArea : WorkArea<DelivererWorker>
         Number upgradeCost = Number.Zero;
 
         // Levels are summed one by one up to a hard cap of 1000, so asking past it costs no more.
-        int maxLevel = Mathf.Min(Level + levelAmount, 1000);
+        int maxLevel = Mathf.Min(Level + levelAmount, DelivererBalance.MaxLevel);
 
         for (int level = Level; level < maxLevel; level++)
         {

@@ -120,7 +120,7 @@ public class ElevatorWorkArea : WorkArea<ElevatorWorker>
         Number upgradeCost = Number.Zero;
 
         // Same 1000-level cap as the other area types.
-        int maxLevel = Mathf.Min(Level + levelAmount, 1000);
+        int maxLevel = Mathf.Min(Level + levelAmount, ElevatorBalance.MaxLevel);
 
         for (int level = Level; level < maxLevel; level++)
         {
