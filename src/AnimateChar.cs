@@ -95,16 +95,16 @@ public class AnimateChar : MonoBehaviour
         {
             if (_fuelPackage.Length > 0)
             {
-                int fPackageSet = Random.Range(0, _fuelPackage.Length);
-                _fuelPackage[fPackageSet].SetActive(true);
+                int fuelPackageIndex = Random.Range(0, _fuelPackage.Length);
+                _fuelPackage[fuelPackageIndex].SetActive(true);
             }
         }
         else
         {
             if (_resourcesPackage.Length > 0)
             {
-                int pckSet = Random.Range(0, _resourcesPackage.Length);
-                _resourcesPackage[pckSet].SetActive(true);
+                int resourcesPackageIndex = Random.Range(0, _resourcesPackage.Length);
+                _resourcesPackage[resourcesPackageIndex].SetActive(true);
             }
         }
     }

@@ -10,7 +10,7 @@ public class AnimatorParameterBool : MonoBehaviour {
     /// <summary>
     /// Sets the named bool on the Animator on this same object, which Awake caches.
     /// </summary>
-    public void ParameterSetBool(string name, bool b) {
-        _animator.SetBool(name, b);
+    public void ParameterSetBool(string name, bool value) {
+        _animator.SetBool(name, value);
     }
 }

@@ -262,14 +262,14 @@ public abstract class BaseWorkArea : MonoBehaviour
         Number currentAmount = GameContext.Current.GameInfo.MoneyManager.Current;
 
         Number upgradeCost = Number.Zero;
-        // maxLevel here is the number of levels left before the cap, not an absolute level.
-        int currentLevel = FloorData.Level, maxLevel = WorkAreaBalance.MaxLevel - currentLevel;
+        // levelsLeft is the number of levels left before the cap, not an absolute level.
+        int currentLevel = FloorData.Level, levelsLeft = WorkAreaBalance.MaxLevel - currentLevel;
 
         int result = 0;
 
         // Example: money 100, costs 30, 40, 50 give running totals 30, 70, 120, so the result is
         // 2.
-        while (currentAmount >= upgradeCost && result < maxLevel)
+        while (currentAmount >= upgradeCost && result < levelsLeft)
         {
             upgradeCost += GetBalance(currentLevel++).GetUpgradeCost();
 

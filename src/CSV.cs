@@ -21,9 +21,9 @@ public class CSV
 	{
 		get
 		{
-			foreach (var column in csv)
+			foreach (var row in csv)
 			{
-				foreach (var value in column)
+				foreach (var value in row)
 				{
 					yield return value;
 				}
@@ -73,9 +73,9 @@ public class CSV
 		{
 			var line = lines[row].Split(',');
 			csv[row] = new string[line.Length];
-			for (var value = 0; value < line.Length; value++)
+			for (var column = 0; column < line.Length; column++)
 			{
-				csv[row][value] = line[value];
+				csv[row][column] = line[column];
 			}
 		}
 		return new CSV(csv);
@@ -117,9 +117,9 @@ public class CSV
 	{
 		var sb = new StringBuilder();
 
-		foreach (var column in csv)
+		foreach (var row in csv)
 		{
-			foreach (var value in column)
+			foreach (var value in row)
 			{
 				sb.Append(value).Append(",");
 			}

@@ -56,19 +56,19 @@ public class DropItem : MonoBehaviour, IPointerDownHandler {
         if (GameContext.Current.Mission.CurrentState.State == ObjectiveStateEnum.RocketLaunchObjectiveState) {
             return false;
         }
-        float _actualProbability = _probability;
+        float actualProbability = _probability;
 
         switch (trip) {
             case 1:
-                _actualProbability = _firstProbability;
+                actualProbability = _firstProbability;
                 break;
             case 2:
-                _actualProbability = (_probability + _firstProbability) / 2; ;
+                actualProbability = (_probability + _firstProbability) / 2; ;
                 break;
         }
 
         // Range with <= makes a 0% setting still possible, when the roll is exactly 0.
-        if (Random.Range(0f, 100f) <= _actualProbability) {
+        if (Random.Range(0f, 100f) <= actualProbability) {
 
             if (!_inUse && !_givingPrize) {
                 return true;
@@ -164,13 +164,13 @@ public class DropItem : MonoBehaviour, IPointerDownHandler {
 
     IEnumerator ScaleAndHide(bool scale) {
         if (scale) {
-            Vector3 currentPos = transform.localScale;
+            Vector3 currentScale = transform.localScale;
             float t = 0.0f;
 
             while (t < 1.0f) {
                 t += Time.deltaTime / 0.2f;
 
-                transform.localScale = Vector3.Lerp(currentPos, Vector3.zero, t);
+                transform.localScale = Vector3.Lerp(currentScale, Vector3.zero, t);
 
                 yield return null;
             }

@@ -189,7 +189,7 @@ public class ElevatorWorker : Worker
 		if (currentLoad <= Number.Zero)
 		{
 			currentLoad = floorCapacities.Skip(bench.FloorNumber + 1).Aggregate(Number.Zero,
-				(current, acc) => current + acc);
+				(sum, share) => sum + share);
 		}
 
 		OnLoadChange?.Invoke(currentLoad);
