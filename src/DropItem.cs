@@ -63,7 +63,7 @@ public class DropItem : MonoBehaviour, IPointerDownHandler {
                 actualProbability = _firstProbability;
                 break;
             case 2:
-                actualProbability = (_probability + _firstProbability) / 2; ;
+                actualProbability = (_probability + _firstProbability) / 2;
                 break;
         }
 

@@ -37,7 +37,7 @@ public class ElevatorBalance : IWorkAreaBalance
         }
         else
         {
-            baseCost = previousLevel.GetUpgradeCost(); ;
+            baseCost = previousLevel.GetUpgradeCost();
             loadCapacity = previousLevel.GetLoadCapacity();
             costMultiplier = elevatorCommonCSV.CostMultiplier;
             capacityMultiplier = elevatorCommonCSV.CapacityMultiplier;
