@@ -7,13 +7,13 @@ using UnityEngine.Events;
 /// AnimatorParameterBool.ParameterSetBool.
 /// </summary>
 [Serializable]
-public class XYEvent : UnityEvent<string, bool> {
+public class StringBoolEvent : UnityEvent<string, bool> {
 }
 
 public class CallAnimOnTrigger : MonoBehaviour {
     [SerializeField] private string _parameterName;
-    [SerializeField] private XYEvent _onTriggerEnter;
-    [SerializeField] private XYEvent _onTriggerExit;
+    [SerializeField] private StringBoolEvent _onTriggerEnter;
+    [SerializeField] private StringBoolEvent _onTriggerExit;
 
     /// <summary>
     /// Any collider entering sends the parameter name with true; leaving sends false.
