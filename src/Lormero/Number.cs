@@ -79,21 +79,21 @@ namespace Lormero
                         return "T";
                 }
             }
-            var powerName = power - 4;
+            var letterIndex = power - 4;
 
             string result = string.Empty;
-            if (powerName > 0)
+            if (letterIndex > 0)
             {
                 // Start with "aa"
-                var s = (powerName - 1) % 26;
-                result = Convert.ToChar(s + 'a') + result;
-                powerName = (powerName - s) / 26 + 1;
+                var letter = (letterIndex - 1) % 26;
+                result = Convert.ToChar(letter + 'a') + result;
+                letterIndex = (letterIndex - letter) / 26 + 1;
             }
-            while (powerName > 0)
+            while (letterIndex > 0)
             {
-                var s = (powerName - 1) % 26; 
-                result = Convert.ToChar(s + 'a') + result;
-                powerName = (powerName - s) / 26;
+                var letter = (letterIndex - 1) % 26; 
+                result = Convert.ToChar(letter + 'a') + result;
+                letterIndex = (letterIndex - letter) / 26;
             }
 
             return result;
@@ -163,35 +163,35 @@ namespace Lormero
         public static Number operator +(Number n1, Number n2)
         {
 
-            Number n1Copy, n2Copy;
+            Number bigger, smaller;
 
             // The operand of larger magnitude holds the larger power.
             if (Mathn.Abs(n1) > Mathn.Abs(n2))
             {
-                n1Copy = n1;
-                n2Copy = n2;
+                bigger = n1;
+                smaller = n2;
             }
             else
             {
-                n1Copy = n2;
-                n2Copy = n1;
+                bigger = n2;
+                smaller = n1;
             }
 
-            var difference = n1Copy.PowerValue - n2Copy.powerValue;
+            var difference = bigger.PowerValue - smaller.powerValue;
             if (difference > MaxDigitsPrecision) 
             {
-                return n1Copy;
+                return bigger;
             }
 
-            var       value = n1Copy.decimalValue;
-            var power = n1Copy.powerValue;
-            for (long d = 0, diff = difference; d < diff; d++)
+            var       value = bigger.decimalValue;
+            var power = bigger.powerValue;
+            for (long d = 0; d < difference; d++)
             {
                 value *= PowerScale;
                 power--;
             }
 
-            return new Number(value + n2Copy.decimalValue, power);
+            return new Number(value + smaller.decimalValue, power);
         }
 
         #endregion // Add
@@ -210,28 +210,28 @@ namespace Lormero
 
         public static Number operator -(Number n1, Number n2)
         {
-            Number n1Copy, n2Copy;
-            // Bigger in magnitude, so that n1Copy holds the larger power.
+            Number bigger, smaller;
+            // Bigger in magnitude, so that bigger holds the larger power.
             bool n1IsBigger = Mathn.Abs(n1) > Mathn.Abs(n2);
             if (n1IsBigger)
             {
-                n1Copy = n1;
-                n2Copy = n2;
+                bigger = n1;
+                smaller = n2;
             }
             else
             {
-                n1Copy = n2;
-                n2Copy = n1;
+                bigger = n2;
+                smaller = n1;
             }
 
-            var difference = n1Copy.PowerValue - n2Copy.powerValue;
+            var difference = bigger.PowerValue - smaller.powerValue;
             if (difference > MaxDigitsPrecision)
             {
-                return n1IsBigger ? n1Copy : -n1Copy;
+                return n1IsBigger ? bigger : -bigger;
             }
 
-            var       result = n1Copy.decimalValue;
-            var power  = n1Copy.powerValue;
+            var       result = bigger.decimalValue;
+            var power  = bigger.powerValue;
             for (long d = 0; d < difference; d++)
             {
                 result *= PowerScale;
@@ -241,11 +241,11 @@ namespace Lormero
             double finalValue;
             if (n1IsBigger)
             {
-                finalValue = result - n2Copy.decimalValue;
+                finalValue = result - smaller.decimalValue;
             }
             else
             {
-                finalValue = n2Copy.decimalValue - result;
+                finalValue = smaller.decimalValue - result;
             }
 
             return new Number(finalValue, power);
