@@ -26,7 +26,7 @@ public class EngineerWorkArea : WorkArea<EngineerWorker>
         Number upgradeCost = Number.Zero;
 
         // Same 1000-level cap as the other area types.
-        int maxLevel = Mathf.Min(Level + levelAmount, 1000);
+        int maxLevel = Mathf.Min(Level + levelAmount, EngineerBalance.MaxLevel);
 
         for (int level = Level; level < maxLevel; level++)
         {
@@ -35,7 +35,7 @@ public class EngineerWorkArea : WorkArea<EngineerWorker>
                 .GetUpgradeCost();
         }
 
-        return upgradeCost * (double)WorkAreaBoost.UpgradeCostMultiplier;
+        return upgradeCost * WorkAreaBoost.UpgradeCostMultiplier;
     }
 
     protected override IWorkAreaBalance GetBalance(int level)

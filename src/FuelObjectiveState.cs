@@ -10,7 +10,7 @@ public class FuelObjectiveState : TimedObjectiveState
     /// Both ad values are 1800 seconds (30 minutes) of refuelling time.
     /// </summary>
     public const double AdTimeReduction = 30d * 60d;
-    private readonly float AdBoost = (float)(30d * 60d);
+    private readonly float AdBoost = (float)AdTimeReduction;
     /// <summary>
     /// At most two ad boosts inside one rolling window of AdBoost * maxSequentialBoosts, i.e. 3600
     /// seconds.
