@@ -43,15 +43,15 @@ public class FuelObjectiveState : TimedObjectiveState
         {
             if (viewTime.Count < maxSequentialBoosts) return 0;
 
-            DateTime peekTime = viewTime.Peek() + TimeSpan.FromSeconds(AdBoost * maxSequentialBoosts);
-            if (peekTime < DateTime.UtcNow)
+            DateTime cooldownEndTime = viewTime.Peek() + TimeSpan.FromSeconds(AdBoost * maxSequentialBoosts);
+            if (cooldownEndTime < DateTime.UtcNow)
             {
                 GameContext.Current.GameInfo.FuelObjectiveAdBoostUseTime.RemoveAt(0);
                 viewTime.Dequeue();
                 return 0;
             }
 
-            return (int)(peekTime - DateTime.UtcNow).TotalSeconds;
+            return (int)(cooldownEndTime - DateTime.UtcNow).TotalSeconds;
         }
     }
 

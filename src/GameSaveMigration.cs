@@ -51,8 +51,8 @@ public static class GameSaveMigration
 			}
 
 			Floor deliverer = game.Deliver;
-			int ersatzCount = delivererWorkerThresholds.Count(x => x < deliverer.Level);
-			for (int i = 0; i < ersatzCount; i++)
+			int delivererWorkerCount = delivererWorkerThresholds.Count(x => x < deliverer.Level);
+			for (int i = 0; i < delivererWorkerCount; i++)
 			{
 				deliverer.Workers.Add(BalanceDatabase.Instance.GenerateRandomWorker("Deliverer"));
 			}

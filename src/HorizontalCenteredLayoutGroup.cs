@@ -42,8 +42,8 @@ public class HorizontalCenteredLayoutGroup : UIBehaviour
 
         // Counts children whose own active flag is on, excluding this transform; nested
         // grandchildren are counted too.
-        var childs = GetComponentsInChildren<RectTransform>(true).Count(x => (x != RectTransform && x.gameObject.activeSelf));
-        UpdateLayout(childs);
+        var activeChildCount = GetComponentsInChildren<RectTransform>(true).Count(x => (x != RectTransform && x.gameObject.activeSelf));
+        UpdateLayout(activeChildCount);
     }
 
     public void UpdateLayout(int enabledCount)

@@ -68,14 +68,14 @@ public class IdleRewardManager
         var boostEndTime = adBoost.BoostEndTimeUtc;
         var moneyPerSecond = GetMoneyRewardPerSecond(gameInfo);
         // Seconds of ad boost left when the idle time began, never below zero.
-        var idleBoostedTime = Math.Max(0, (boostEndTime - gameInfo.LastGameTimeDate).TotalSeconds);
+        var boostTimeLeft = Math.Max(0, (boostEndTime - gameInfo.LastGameTimeDate).TotalSeconds);
         var idleTime = IdleTime;
 
-        var boostedIdleTime = idleTime > idleBoostedTime 
-            ? idleBoostedTime 
+        var boostedIdleTime = idleTime > boostTimeLeft 
+            ? boostTimeLeft 
             : idleTime;
         
-        var nonBoostedIdleTime = idleTime > idleBoostedTime
+        var nonBoostedIdleTime = idleTime > boostTimeLeft
             ? idleTime - boostedIdleTime
             : 0;
 

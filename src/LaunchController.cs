@@ -116,11 +116,11 @@ public class LaunchController : MonoBehaviour {
         transform.parent = rocket.transform;
         initPos = transform.localPosition;
         delta = 0;
-        var newTime = _timeToTransition * 3;
+        var secondStepTime = _timeToTransition * 3;
 
         while (delta < 1) {
             transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, Mathf.SmoothStep(initPos.z, _cameraZFinalPos, delta));
-            delta += Time.deltaTime / newTime;
+            delta += Time.deltaTime / secondStepTime;
             yield return null;
         }
 
