@@ -10,7 +10,7 @@ public class FuelObjectiveState : TimedObjectiveState
     /// Both ad values are 1800 seconds (30 minutes) of refuelling time.
     /// </summary>
     public const double AdTimeReduction = 30d * 60d;
-    private readonly float AdBoost = (float)(30d * 60d);
+    private readonly float AdBoost = (float)AdTimeReduction;
     /// <summary>
     /// At most two ad boosts inside one rolling window of AdBoost * maxSequentialBoosts, i.e. 3600
     /// seconds.
@@ -43,15 +43,15 @@ public class FuelObjectiveState : TimedObjectiveState
         {
             if (viewTime.Count < maxSequentialBoosts) return 0;
 
-            DateTime peekTime = viewTime.Peek() + TimeSpan.FromSeconds(AdBoost * maxSequentialBoosts);
-            if (peekTime < DateTime.UtcNow)
+            DateTime cooldownEndTime = viewTime.Peek() + TimeSpan.FromSeconds(AdBoost * maxSequentialBoosts);
+            if (cooldownEndTime < DateTime.UtcNow)
             {
                 GameContext.Current.GameInfo.FuelObjectiveAdBoostUseTime.RemoveAt(0);
                 viewTime.Dequeue();
                 return 0;
             }
 
-            return (int)(peekTime - DateTime.UtcNow).TotalSeconds;
+            return (int)(cooldownEndTime - DateTime.UtcNow).TotalSeconds;
         }
     }
 
