@@ -65,8 +65,8 @@ public class ObjectiveManager
 
     private MainObjectiveState GetCurrentObjectiveState()
     {
-		Type T = Type.GetType(game.CurrentObjective.state.ToString());
-		return (MainObjectiveState)Activator.CreateInstance(T, game, UI, missionBuilder);
+		Type stateType = Type.GetType(game.CurrentObjective.state.ToString());
+		return (MainObjectiveState)Activator.CreateInstance(stateType, game, UI, missionBuilder);
     }
 
 	private void SetMissionGoal(MainObjectiveState goal)
@@ -88,13 +88,13 @@ public class ObjectiveManager
 	/// </summary>
 	private void NextGoal(bool isFinalObjective)
 	{
-		ObjectiveStateEnum obj = currentObjectiveState.CurrentObjective.state;
+		ObjectiveStateEnum completedState = currentObjectiveState.CurrentObjective.state;
 		if (!isFinalObjective)
 		{
 			SetMissionGoal((MainObjectiveState)currentObjectiveState.NextState());
 			StartProgress();
 		}
 
-        OnObjectiveCompleted?.Invoke(obj);
+        OnObjectiveCompleted?.Invoke(completedState);
     }
 }
