@@ -22,18 +22,18 @@ public class NotificationBadge : MonoBehaviour {
     /// The badge is anchored at the parent's top-right local corner, and clicking the parent's
     /// child button removes it.
     /// </summary>
-    public void PlaceBadge(RectTransform obj, NotificationSource source) {
-        parentRect = obj;
+    public void PlaceBadge(RectTransform parentRect, NotificationSource source) {
+        this.parentRect = parentRect;
         this.source = source;
 
         Vector3[] arrayOfCorners = new Vector3[4];
-        obj.GetLocalCorners(arrayOfCorners);
+        parentRect.GetLocalCorners(arrayOfCorners);
         // GetLocalCorners fills bottom-left, top-left, top-right, bottom-right, so index 2 is the
         // top-right corner.
         var position = arrayOfCorners[2];
 
         // Parent first so the local position below is in the button's own space.
-        transform.SetParent(obj); 
+        transform.SetParent(parentRect); 
         rect.localPosition = position;
         SetListener();
         gameObject.SetActive(true);

@@ -8,10 +8,10 @@ public class NotificationBadgeManager : SingletonMonoBehaviour<NotificationBadge
     /// <summary>
     /// Dictionary.Add throws if this rect already has a badge, so place only one badge per rect.
     /// </summary>
-    public void PlaceBadge(RectTransform obj, NotificationSource source) {
+    public void PlaceBadge(RectTransform parentRect, NotificationSource source) {
         var badge = Instantiate(Resources.Load<NotificationBadge>("Prefabs/NotificationBadge"));
-        activeNotifications.Add(obj, badge);
-        badge.PlaceBadge(obj, source);
+        activeNotifications.Add(parentRect, badge);
+        badge.PlaceBadge(parentRect, source);
         ApplicationSession.Instance.SetNotification(source);
     }
 
@@ -19,10 +19,10 @@ public class NotificationBadgeManager : SingletonMonoBehaviour<NotificationBadge
     /// Only a rect that is still tracked clears the session notification; a repeat call does
     /// nothing.
     /// </summary>
-    public void RemoveBadge(RectTransform obj, NotificationSource source) {
+    public void RemoveBadge(RectTransform parentRect, NotificationSource source) {
         NotificationBadge activeBadge;
-        if (activeNotifications.TryGetValue(obj, out activeBadge)) {
-            activeNotifications.Remove(obj);
+        if (activeNotifications.TryGetValue(parentRect, out activeBadge)) {
+            activeNotifications.Remove(parentRect);
             ApplicationSession.Instance.RemoveNotification(source);
         }
     }
