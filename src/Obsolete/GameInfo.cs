@@ -85,14 +85,14 @@ public class GameInfo
         return Floors[FloorCount - 1];
     }
 
-    public void SetObjective(MainObjective obj)
+    public void SetObjective(MainObjective objective)
     {
-        model.CurrentObjective = obj;
+        model.CurrentObjective = objective;
     }
 
-    public void SetRocketBuildObjective(RocketBuildObjective obj)
+    public void SetRocketBuildObjective(RocketBuildObjective objective)
     {
-        model.CurrentRocketBuildObjective = obj;
+        model.CurrentRocketBuildObjective = objective;
     }
 
     public void SetIdleRewardClaimed(bool claimed)
