@@ -139,7 +139,7 @@ public class MissionBuilder : MonoBehaviour
 	/// </summary>
 	public void Build(int floorCount)
 	{
-		int clampedFloorCount = Mathf.Clamp(floorCount, MinimumConstructionTowerSize, 15);
+		int clampedFloorCount = Mathf.Clamp(floorCount, MinimumConstructionTowerSize, GameInfo.MaximumFloors);
 		//Treat Towers
 		BuildConstructionTower(clampedFloorCount);
 		//Treat Rocket
