@@ -231,8 +231,7 @@ public class Rocket : MonoBehaviour
 
 	public void ChangePayload(bool isUnderConstruction)
 	{
-		var payloadPart = this.payloadPart.ActivePart.GetComponent<PayloadPart>();
-		payloadPart.SetPreviewActive(isUnderConstruction);
+		this.payloadPart.ActivePart.GetComponent<PayloadPart>().SetPreviewActive(isUnderConstruction);
 	}
 
 	public Bounds CalculateRocketBounds()
