@@ -79,7 +79,7 @@ public abstract class WorkArea<TWorker> : BaseWorkArea
         // The slot index must be below MaxWorkers for the current level.
         if (workerIndex >= WorkAreaBalance.MaxWorkers) return false;
 
-        int slot = workers.FindIndex(x => x.WorkerIndex == workerIndex);
+        int listIndex = workers.FindIndex(x => x.WorkerIndex == workerIndex);
 
         // Pads saved worker data with empty entries so FloorData.Workers[workerIndex] can be
         // assigned below.
@@ -88,7 +88,7 @@ public abstract class WorkArea<TWorker> : BaseWorkArea
             FloorData.Workers.Add(new WorkerInfo());
         }
 
-        if (slot == -1)
+        if (listIndex == -1)
         {
             // A new slot needs a free place; replacing an existing worker does not.
             if (FreeSlotsCount == 0)
@@ -96,7 +96,7 @@ public abstract class WorkArea<TWorker> : BaseWorkArea
         }
         else
         {
-            previousWorker = RemoveWorker(slot);
+            previousWorker = RemoveWorker(listIndex);
             if (!workerInfo.HasValue) return true;
         }
 
@@ -122,17 +122,17 @@ public abstract class WorkArea<TWorker> : BaseWorkArea
     /// <summary>
     /// Removes the worker at the specified index.
     /// </summary>
-    /// <param name="workerIndex">The worker index to remove.</param>
+    /// <param name="listIndex">The worker index to remove.</param>
     /// <returns>The worker info for the worker at the specified index.</returns>
-    private WorkerInfo RemoveWorker(int workerIndex)
+    private WorkerInfo RemoveWorker(int listIndex)
     {
-        var removedWorker = workers[workerIndex].WorkerInfo;
+        var removedWorker = workers[listIndex].WorkerInfo;
 
-        Destroy(workers[workerIndex].gameObject);
+        Destroy(workers[listIndex].gameObject);
 
-        FloorData.Workers[workers[workerIndex].WorkerIndex] = WorkerInfo.Null;
+        FloorData.Workers[workers[listIndex].WorkerIndex] = WorkerInfo.Null;
 
-        workers.RemoveAt(workerIndex);
+        workers.RemoveAt(listIndex);
 
         return removedWorker;
     }
