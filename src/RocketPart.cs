@@ -163,9 +163,9 @@ public class RocketPartFactory
 
 	public void Initialize()
 	{
-		foreach (RocketPartGroup rocket in this.rocketPartGroup)
+		foreach (RocketPartGroup partGroup in this.rocketPartGroup)
 		{
-			rocket.Initialize();
+			partGroup.Initialize();
 		}
 	}
 
@@ -221,15 +221,15 @@ public class RocketPartFactory
 			int stepIndex,
 			Vector3 position = default)
 	{
-		RocketPartGroup rocket = this.rocketPartGroup[groupIndex];
+		RocketPartGroup partGroup = this.rocketPartGroup[groupIndex];
 
 		return new RocketPart(
 				groupIndex,
 				floorIndex,
 				stepIndex,
 				parent,
-				rocket.ConstructionSteps.ToArray(),
-				rocket.FinalStepVariations.ToArray(),
+				partGroup.ConstructionSteps.ToArray(),
+				partGroup.FinalStepVariations.ToArray(),
 				partType,
 				position);
 	}
