@@ -37,18 +37,18 @@ public class WorkAreaInfo : MonoBehaviour
 		var balance = workArea.WorkAreaBalance;
 		var hangarId = GameContext.Current.GameInfo.HangarId;
 		var techPerSecond = balance.GetTechPerSecond(workArea.WorkerCount);
-		var transportation = balance.GetLoadCapacity();
+		var loadCapacity = balance.GetLoadCapacity();
 		transportationPerSecondText.text = techPerSecond.ToNiceString(true) + "/s";
-		loadPerWorkerText.text = transportation.ToNiceString(true);
+		loadPerWorkerText.text = loadCapacity.ToNiceString(true);
 		movementSpeedText.text = balance.RoundTripTime.ToString();
 		loadingSpeedText.text = balance.LoadTime.ToString();
 
 		// Balance for the target level is fetched fresh from the database, not from the work area.
 		var updatedBalance = BalanceDatabase.Instance.GetWorkAreaBalance(hangarId, workArea, workArea.Level + nextBalanceIncrease);
 		var updatedTechPerSecond = updatedBalance.GetTechPerSecond(workArea.WorkerCount);
-		var updatedTransportation = updatedBalance.GetLoadCapacity();
+		var updatedLoadCapacity = updatedBalance.GetLoadCapacity();
 		totalTransportationPerSecondIncreaseText.text = (updatedTechPerSecond - techPerSecond).ToNiceString(true) + "/s";
-		loadPerWorkerIncreaseText.text = (updatedTransportation - transportation).ToNiceString(true);
+		loadPerWorkerIncreaseText.text = (updatedLoadCapacity - loadCapacity).ToNiceString(true);
 		movementSpeedIncreaseText.text = (updatedBalance.RoundTripTime - balance.RoundTripTime).ToString();
 		loadingSpeedIncreaseText.text = (updatedBalance.LoadTime - balance.LoadTime).ToString();
 	}
