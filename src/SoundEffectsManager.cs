@@ -22,8 +22,7 @@ public class SoundEffectsManager : BaseAudioManager
 
     protected virtual void Start()
     {
-        var settingsManager = ApplicationSession.Instance.Settings;
-        settingsManager.OnSoundChange += SetSoundActive;
+        ApplicationSession.Instance.Settings.OnSoundChange += SetSoundActive;
     }
 
     public override void SetSoundActive(bool active)
