@@ -114,7 +114,7 @@ public class AdBoostConfirmationUI : ConfirmationUI
         boostTimeLeft.text = TimeFormatter.Format(timeRemaining);
         // When the free room under the maximum is less than 4 hours, the text shows that exact
         // room instead of the generic prompt.
-        if ((boost.MaxBoostTime - timeRemaining).Ticks < System.TimeSpan.FromHours(4).Ticks)
+        if ((boost.MaxBoostTime - timeRemaining).Ticks < boost.adMultiplierDuration.Ticks)
         {
             explanation.text = _additionalText + " " + TimeFormatter.Format(boost.MaxBoostTime - timeRemaining);
         }
