@@ -28,7 +28,6 @@ public class HireEngineerTutorialStep : HireWorkerBaseTutorialStep<EngineerWorkA
         foreach (var pair in ui.AreaUiDictionary)
         {
             var workArea = pair.Key;
-            var workUI = pair.Value;
             
             if (workArea.WorkerAvailableIndicator != null)
             {

@@ -76,9 +76,7 @@ namespace IdleRocket.UI.WorkersPanel
         {
             cost = GameBalance.GetWorkerHireCost(GameContext.Current.GameInfo);
             // A zero cost shows "Free!" instead of a number.
-            string textPrice = (cost == Lormero.Number.Zero) ? "Free!" : cost.ToNiceString(truncateApproximatelyZero: true);
-
-            priceText.text = textPrice;
+            priceText.text = (cost == Lormero.Number.Zero) ? "Free!" : cost.ToNiceString(truncateApproximatelyZero: true);
         }
 
         private void EvaluateIfCanBuy(Lormero.Number current)
