@@ -43,16 +43,16 @@ public class CameraShake : MonoBehaviour {
     /// </summary>
     System.Collections.IEnumerator Shake() {
         isRunning = true;
-        var shakeA = shakeAmount;
+        var currentAmount = shakeAmount;
 
         float t = 1.0f;
         while (t > 0.0f) {
-            Vector3 rotationAmount = Random.insideUnitSphere * shakeA;
+            Vector3 rotationAmount = Random.insideUnitSphere * currentAmount;
             // Zeroing z keeps the shake to pitch and yaw, with no roll.
             rotationAmount.z = 0;
 
             shakePercentage = shakeDuration * t;
-            shakeA = startAmount * shakePercentage / 100;
+            currentAmount = startAmount * shakePercentage / 100;
             t -= Time.deltaTime / shakeDuration;
 
             if (smooth) {
