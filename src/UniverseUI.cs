@@ -69,7 +69,7 @@ public class UniverseUI : MonoBehaviour
     public float GetHangarHeight(HangarIdentification hangar)
     {
         // Single throws unless exactly one planet and one hangar match the ids.
-        var referenceO = ApplicationSession.Instance.UniverseMap.Galaxy.Planets.Single(x => x.PlanetId == hangar.Planet).Hangars.Single(x => x.HangarId == hangar.Hangar);
-        return referenceO.transform.position.y;
+        var hangarReference = ApplicationSession.Instance.UniverseMap.Galaxy.Planets.Single(x => x.PlanetId == hangar.Planet).Hangars.Single(x => x.HangarId == hangar.Hangar);
+        return hangarReference.transform.position.y;
     }
 }
