@@ -117,7 +117,6 @@ public class UpgradeUI : CloseableUI
 
 		currentWorkArea = workArea;
 		var level = currentWorkArea.FloorData.Level;
-		var balance = currentWorkArea.WorkAreaBalance;
 		var nextBoostLevel = currentWorkArea.WorkAreaBalance.NextBoostLevel;
 		var previousBoostLevel = currentWorkArea.WorkAreaBalance.PreviousBoostLevel;
 
@@ -319,18 +318,18 @@ public class UpgradeUI : CloseableUI
 	{
 		var previousBoostLevel = currentWorkArea.WorkAreaBalance.PreviousBoostLevel;
 		// Preview is capped at the next boost level so the preview bar never goes past full.
-		var updatedPreviousBoostLevel = Mathf.Min(currentWorkArea.WorkAreaBalance.NextBoostLevel, currentWorkArea.FloorData.Level + CurrentUpgradeAmount);
+		var previewLevel = Mathf.Min(currentWorkArea.WorkAreaBalance.NextBoostLevel, currentWorkArea.FloorData.Level + CurrentUpgradeAmount);
 
-		SetBoostPreviewFill((float)(updatedPreviousBoostLevel - previousBoostLevel) / (float)(currentWorkArea.WorkAreaBalance.NextBoostLevel - previousBoostLevel));
+		SetBoostPreviewFill((float)(previewLevel - previousBoostLevel) / (float)(currentWorkArea.WorkAreaBalance.NextBoostLevel - previousBoostLevel));
 	}
 
 	private void UpdateHardCurrencyReward()
 	{
 		// The reward counts every boost level up to the selected target level, as the upgrade
 		// itself pays it; short of the next boost level it is zero.
-		var updatedPreviousBoostLevel = currentWorkArea.FloorData.Level + CurrentUpgradeAmount;
+		var targetLevel = currentWorkArea.FloorData.Level + CurrentUpgradeAmount;
 
-		SetHardCurrencyAmount(currentWorkArea.GetHardCurrencyRewardAmount(updatedPreviousBoostLevel));
+		SetHardCurrencyAmount(currentWorkArea.GetHardCurrencyRewardAmount(targetLevel));
 	}
 
 	private void ClearEvents()
