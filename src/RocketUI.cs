@@ -250,7 +250,6 @@ public class RocketUI : MonoBehaviour
         if (areaUiDictionary.ContainsKey(workArea))
             return;
         var workAreaUI = GameObject.Instantiate(workArea.workAreaUIPrefab, _scrollContent.transform).GetComponent<WorkAreaUI>();
-        var workerUI = workAreaUI.BoostButtonUI;
         // Index 1 puts the newest panel just after the first child of the scroll content.
         workAreaUI.transform.SetSiblingIndex(1);
         workAreaUI.Setup(workArea);

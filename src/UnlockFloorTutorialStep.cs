@@ -19,7 +19,6 @@ public class UnlockFloorTutorialStep : TutorialStep
         floor = GameContext.Current.Mission.MissionBuilder.Floors.Last();
         floor.OnLevelUpgrade += HandleOnLevelUpgrade;
 
-        var ui = GameContext.Current.Mission.RocketUI;
         GameContext.Current.CameraManager.Drag.EnableDrag = true;
         // Found by name in the scene; a renamed prefab or object makes this null and the next line
         // throws.
@@ -35,7 +34,6 @@ public class UnlockFloorTutorialStep : TutorialStep
         var ui = GameContext.Current.Mission.RocketUI;
         foreach (var pair in GameContext.Current.Mission.RocketUI.AreaUiDictionary)
         {
-            var workArea = pair.Key;
             var workUI = pair.Value;
             workUI.SetActive(true);
         }

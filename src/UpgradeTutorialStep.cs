@@ -27,7 +27,6 @@ public class UpgradeTutorialStep : TutorialStep
 
         foreach (var pair in rocketUI.AreaUiDictionary)
         {
-            var workArea = pair.Key;
             var workUI = pair.Value;
 
             if (workUI._upgradeFloorButton != null)
