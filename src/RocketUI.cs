@@ -77,9 +77,9 @@ public class RocketUI : MonoBehaviour
 
     public void SetWorkAreaActive(bool value)
     {
-        foreach (var key in areaUiDictionary)
+        foreach (var pair in areaUiDictionary)
         {
-            key.Value.SetActive(value);
+            pair.Value.SetActive(value);
         }
     }
 
