@@ -25,17 +25,17 @@ using UnityEngine;
         /// </summary>
         private Vector2 SwitchToRectTransform(RectTransform from, RectTransform to)
         {
-            Vector2 s = new Vector2(from.rect.width * from.pivot.x + from.rect.xMin,
+            Vector2 fromPivotOffset = new Vector2(from.rect.width * from.pivot.x + from.rect.xMin,
                 from.rect.height * from.pivot.y + from.rect.yMin);
 
             // A null camera is what screen-space-overlay canvases expect in these utility calls.
-            Vector2 v = RectTransformUtility.WorldToScreenPoint(null, from.position);
-            v.x += s.x;
-            v.y += s.y;
-            Vector2 p;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(to, v, null, out p);
+            Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(null, from.position);
+            screenPoint.x += fromPivotOffset.x;
+            screenPoint.y += fromPivotOffset.y;
+            Vector2 localPoint;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(to, screenPoint, null, out localPoint);
 
-            Vector2 s1 = new Vector2(to.rect.width * to.pivot.x + to.rect.xMin, to.rect.height * to.pivot.y + to.rect.yMin);
-            return to.anchoredPosition + p - s1;
+            Vector2 toPivotOffset = new Vector2(to.rect.width * to.pivot.x + to.rect.xMin, to.rect.height * to.pivot.y + to.rect.yMin);
+            return to.anchoredPosition + localPoint - toPivotOffset;
         }
     }
