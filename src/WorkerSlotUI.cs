@@ -121,7 +121,7 @@ public class WorkerSlotUI : MonoBehaviour
         }
         else if (ContainsWorker)
         {
-            occupiedState.gameObject.SetActive((true));
+            occupiedState.gameObject.SetActive(true);
             occupiedState.Setup(workerInfo);
             activeState = occupiedState;
             button.interactable = true;
