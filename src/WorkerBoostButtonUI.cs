@@ -105,17 +105,17 @@ public class WorkerBoostButtonUI : MonoBehaviour, IInteractable
 	/// <summary>
 	/// Adapter overloads so every event signature leads to the same evaluation.
 	/// </summary>
-	private void EvaluateButtonState(WorkerInfo x, WorkerInfo y)
+	private void EvaluateButtonState(WorkerInfo previous, WorkerInfo current)
 	{
 		EvaluateButtonState();
 	}
 
-	private void EvaluateButtonState(WorkerInfo x)
+	private void EvaluateButtonState(WorkerInfo worker)
 	{
 		EvaluateButtonState();
 	}
 
-	private void EvaluateButtonState(float x)
+	private void EvaluateButtonState(float cooldown)
 	{
 		EvaluateButtonState();
 	}
