@@ -77,9 +77,9 @@ public class RocketUI : MonoBehaviour
 
     public void SetWorkAreaActive(bool value)
     {
-        foreach (var key in areaUiDictionary)
+        foreach (var pair in areaUiDictionary)
         {
-            key.Value.SetActive(value);
+            pair.Value.SetActive(value);
         }
     }
 
@@ -250,7 +250,6 @@ public class RocketUI : MonoBehaviour
         if (areaUiDictionary.ContainsKey(workArea))
             return;
         var workAreaUI = GameObject.Instantiate(workArea.workAreaUIPrefab, _scrollContent.transform).GetComponent<WorkAreaUI>();
-        var workerUI = workAreaUI.BoostButtonUI;
         // Index 1 puts the newest panel just after the first child of the scroll content.
         workAreaUI.transform.SetSiblingIndex(1);
         workAreaUI.Setup(workArea);
