@@ -113,7 +113,7 @@ public abstract class BaseWorkArea : MonoBehaviour
     {
         // Multiplied by the product of all active upgrade-cost boosts, so a 0.5 boost halves the
         // one-level price shown here.
-        get { return WorkAreaBalance.GetUpgradeCost() * (double)WorkAreaBoost.UpgradeCostMultiplier; }
+        get { return WorkAreaBalance.GetUpgradeCost() * WorkAreaBoost.UpgradeCostMultiplier; }
     }
 
     public int SlotsCount

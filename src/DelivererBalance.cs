@@ -85,13 +85,13 @@ public class DelivererBalance : IWorkAreaBalance
 
     public Number GetTotalCapacity(int workerCount)
     {
-        return GetLoadCapacity() * (double)workerCount;
+        return GetLoadCapacity() * workerCount;
     }
     
     public override string ToString()
     {
         return $"Level={WorkerLevel}, TripTime={RoundTripTime}, WorkerCount={WorkerCount}, LevelUpCost={GetUpgradeCost()}, " +
-               $"WorkerCapacity={GetLoadCapacity().ToString()}, TotalCapacity={GetLoadCapacity() * (double)WorkerCount}";
+               $"WorkerCapacity={GetLoadCapacity().ToString()}, TotalCapacity={GetLoadCapacity() * WorkerCount}";
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ public class DelivererWorkArea : WorkArea<DelivererWorker>
                 .GetUpgradeCost();
         }
 
-        return upgradeCost * (double)WorkAreaBoost.UpgradeCostMultiplier;
+        return upgradeCost * WorkAreaBoost.UpgradeCostMultiplier;
     }
 
     protected override IWorkAreaBalance GetBalance(int level)

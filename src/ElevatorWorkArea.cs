@@ -128,7 +128,7 @@ public class ElevatorWorkArea : WorkArea<ElevatorWorker>
                 .GetElevatorBalance(CurrentHangar, level)
                 .GetUpgradeCost();
         }
-        return upgradeCost * (double)WorkAreaBoost.UpgradeCostMultiplier;
+        return upgradeCost * WorkAreaBoost.UpgradeCostMultiplier;
     }
 
     protected override IWorkAreaBalance GetBalance(int level)
