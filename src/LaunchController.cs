@@ -17,7 +17,6 @@ public class LaunchController : MonoBehaviour {
     float initFov;
 
     private CameraShake camShake;
-    private Coroutine cameraMovementCoroutine;
 
     [SerializeField] private float _timeToTransition;
     [SerializeField] private float _platformXLaunchPos;
@@ -53,7 +52,7 @@ public class LaunchController : MonoBehaviour {
         // The shake starts _shakeAfter seconds after follow starts, independent of the camera
         // move.
         this.DelayCall(new WaitForSeconds(_shakeAfter), ShakeCamera);
-        cameraMovementCoroutine = StartCoroutine(AdjustCamera());
+        StartCoroutine(AdjustCamera());
     }
 
     private void ShakeCamera() {
@@ -64,10 +63,8 @@ public class LaunchController : MonoBehaviour {
     /// Stops the move and the shake, then restores the cached parent, pose and field of view.
     /// </summary>
     public void DisableFollow() {
-        if (cameraMovementCoroutine != null) {
-            StopCoroutine(cameraMovementCoroutine);
-        }
-        // The shake that EnableFollow's DelayCall still waits to start runs on this behaviour too.
+        // The move and the shake that EnableFollow's DelayCall still waits to start both run on
+        // this behaviour.
         StopAllCoroutines();
         camShake.StopShake();
 
